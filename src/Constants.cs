@@ -1,5 +1,9 @@
 using UnityEngine;
 
+public struct ArmorData
+{
+}
+
 public struct GunData
 {
   public string name;

@@ -66,7 +66,7 @@ public class GUIColorOptions : GUIShield {
 	}
 	/// =-------------------------------------------------------------------------=
 	void OnSettingsChanged() {
-		btnText = (Settings.language == LANGUAGE.RUSSIAN) ? btnTextRu : btnTextEn;
+		btnText = (Settings.language == LANGUAGE.RU) ? btnTextRu : btnTextEn;
 	}
 	/// =-------------------------------------------------------------------------=
 	void OnScreenResized() {

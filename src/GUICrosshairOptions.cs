@@ -102,7 +102,7 @@ public class GUICrosshairOptions : GUIShield {
 	void OnGUI() {
 		int newCrosshairSize = MyGUI.HorizontalSlider(
 			absCrosshairSliderRect, cSliderText, 30, 65,
-			crosshairSize, 16, 64, 4);
+			crosshairSize, 16, 64, 4, crosshairSize);
 		if (newCrosshairSize != crosshairSize) {
 			crosshairSize = newCrosshairSize;
 			cg.ResizeCrosshair(crosshairSize);
@@ -151,7 +151,7 @@ public class GUICrosshairOptions : GUIShield {
 	}
 	/// =-------------------------------------------------------------------------=
 	void OnSettingsChanged() {
-		if (Settings.language == LANGUAGE.RUSSIAN) {
+		if (Settings.language == LANGUAGE.RU) {
 			cSliderText = cSliderTextRu;
 			hSliderText = hSliderTextRu;
 			cPosTitle = cPosTitleRu;

@@ -65,7 +65,7 @@ public class GUIKindList : GUIShield {
     }
 
     private void OnSettingsChanged() {
-        kind = Settings.language == Language.RU ? kindRu : kindEn;
+        kind = Settings.language == LANGUAGE.RU ? kindRu : kindEn;
     }
 
     private void OnScreenResized() {

@@ -47,7 +47,7 @@ public class GUILanguageSelector : GUIShield {
 		int btn = MyGUI.SelectionGrid(absoluteRect, -1, button, 1);
 		if (btn != -1) {
 			// Index 0 is Russian and every other index is English, so button order must match.
-			Settings.language = (btn == 0) ? LANGUAGE.RUSSIAN : LANGUAGE.ENGLISH;
+			Settings.language = (btn == 0) ? LANGUAGE.RU : LANGUAGE.EN;
 			Settings.ApplyChanges();
 			Settings.Save();
 			GUIController.GoBack();

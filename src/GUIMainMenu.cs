@@ -83,7 +83,7 @@ public class GUIMainMenu : GUIShield {
     }
 
     private void OnSettingsChanged() {
-        if (Settings.language == Language.RU)  {
+        if (Settings.language == LANGUAGE.RU)  {
             mmButton = mmButtonRu;
         } else {
             mmButton = mmButtonEn;

@@ -55,7 +55,7 @@ public class GUINationList : GUIShield {
     }
 
     private void OnSettingsChanged() {
-        nation = Settings.language == Language.RU ? nationRu : nationEn;
+        nation = Settings.language == LANGUAGE.RU ? nationRu : nationEn;
     }
 
     private void OnScreenResized() {

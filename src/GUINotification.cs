@@ -46,6 +46,6 @@ public class GUINotification : GUIShield {
     }
 
     private void OnSettingsChanged() {
-        text = Settings.language == Language.RU ? textRu : textEn;
+        text = Settings.language == LANGUAGE.RU ? textRu : textEn;
     }
 }

@@ -64,7 +64,7 @@ public class GUIOptions : GUIShield {
 	}
 	/// =-------------------------------------------------------------------------=
 	void OnSettingsChanged() {
-		btnText = (Settings.language == LANGUAGE.RUSSIAN) ? btnTextRu : btnTextEn;
+		btnText = (Settings.language == LANGUAGE.RU) ? btnTextRu : btnTextEn;
 	}
 	/// =-------------------------------------------------------------------------=
 	void OnScreenResized() {

@@ -89,7 +89,7 @@ public class GUIOtherOptions : GUIShield {
 	}
 	/// =-------------------------------------------------------------------------=
 	void OnSettingsChanged() {
-		if (Settings.language == LANGUAGE.RUSSIAN) {
+		if (Settings.language == LANGUAGE.RU) {
 			zoomSpeedText = zoomSpeedTextRu;
 			rotSpeedText = rotSpeedTextRu;
 			sleepText = sleepTextRu;

@@ -74,7 +74,7 @@ public class GUIReminder : GUIShield {
     /// Buttons and text are switched together so both always use the same language.
     /// </summary>
     private void OnSettingsChanged() {
-        if (Settings.language == Language.RU) {
+        if (Settings.language == LANGUAGE.RU) {
             button = buttonRu;
             text = textRu;
         } else {

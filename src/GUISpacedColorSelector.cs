@@ -101,7 +101,7 @@ public class GUISpacedColorSelector : GUIShield {
 	}
 	/// =-------------------------------------------------------------------------=
 	void OnSettingsChanged() {
-		presetText = (Settings.language == LANGUAGE.RUSSIAN) ? presetTextRu : presetTextEn;
+		presetText = (Settings.language == LANGUAGE.RU) ? presetTextRu : presetTextEn;
 	}
 	/// =-------------------------------------------------------------------------=
 	void OnScreenResized() {

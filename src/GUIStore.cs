@@ -148,7 +148,7 @@ public class GUIStore : GUIShield
 
 	void OnSettingsChanged()
 	{
-		if( Settings.language == Language.ru )
+		if( Settings.language == LANGUAGE.RU )
 		{
 			for( int i = 0; i < content.Length; ++i )
 			{

@@ -95,7 +95,7 @@ public class GUIStoreMessenger : GUIShield
 		}
 		else
 		{
-			if( curMessage.type == STORE_MSG_TYPE.PURCHASE_SUCCESS )
+			if( curMessage.type == STORE_MSG_TYPE.PURCHASE_COMPLETE )
 			{
 				MyGUI.Label( absTextRect_withImg, StoreHelper.GetTextByProductID( curMessage.productID ) );
 				GUI.DrawTexture( absImgRect, GUIStore.GetProductTexture( curMessage.productID ) );

@@ -79,7 +79,7 @@ public class GUITypeList : GUIShield
 
 	void OnSettingsChanged()
 	{
-		type = ( Settings.language == Language.ru ) ? typeRu : typeEn;
+		type = ( Settings.language == LANGUAGE.RU ) ? typeRu : typeEn;
 	}
 	void OnScreenResized()
 	{

@@ -62,7 +62,7 @@ public class GUIVehicleList : GUIShield
 
 			if( selected != -1 )
 			{
-				if( Settings.language == Language.ru )
+				if( Settings.language == LANGUAGE.RU )
 				{
 					// Folder lookups use English names, so a Russian label is translated back; if
 					// no translation exists the label is used unchanged.
@@ -173,7 +173,7 @@ public class GUIVehicleList : GUIShield
 			{
 				result[i] = fn.Name;
 			}
-			else if( ( Settings.language == Language.ru ) && ( nation == 0 ) )
+			else if( ( Settings.language == LANGUAGE.RU ) && ( nation == 0 ) )
 			{
 				string translated = Localization.TranslateToRu( temp );
 				result[i] = ( translated == null ) ? temp : translated;

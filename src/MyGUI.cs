@@ -131,7 +131,7 @@ public class MyGUI {
         ResizeRadio();
     }
     private static void OnSettingsChanged() {
-        if (Settings.language == LANGUAGE.Russian) {
+        if (Settings.language == LANGUAGE.RU) {
             dialogText = dialogTextRu;
         } else {
             dialogText = dialogTextEn;
@@ -710,7 +710,7 @@ public class MyGUI {
             MyGUI.Label(position, "Error: Invalid args passed.");
             return INVALID_COLOR;
         }
-        string[] text = (language == LANGUAGE.Russian) ? hsbTextRu : hsbTextEn;
+        string[] text = (language == LANGUAGE.RU) ? hsbTextRu : hsbTextEn;
         Rect colorRect = new Rect(position.x + (position.width - position.height), position.y, position.height, position.height);
         // The visible sample is half the swatch size in each dimension and centred in it.
         Rect visibleColorRect = ToCenter(colorRect, colorRect.width*0.5f, colorRect.height*0.5f);

@@ -1,0 +1,33 @@
+// Stand-in for Unity's Screen and ScreenOrientation: the host sets the size (and dpi); the scripts set
+// orientation and sleep options, which have no effect here.
+namespace UnityEngine
+{
+    public enum ScreenOrientation
+    {
+        AutoRotation
+    }
+
+    public static class Screen
+    {
+        public static int width { get; private set; }
+        public static int height { get; private set; }
+
+        // 0 when unknown.
+        public static float dpi { get; internal set; }
+
+        public static ScreenOrientation orientation { get; set; }
+        public static bool autorotateToPortrait { get; set; }
+        public static bool autorotateToPortraitUpsideDown { get; set; }
+        public static bool autorotateToLandscapeLeft { get; set; }
+        public static bool autorotateToLandscapeRight { get; set; }
+
+        // Seconds before the screen dims; -1 never, -2 (the default) the system setting.
+        public static int sleepTimeout { get; set; } = -2;
+
+        internal static void SetSize(int w, int h)
+        {
+            width = w;
+            height = h;
+        }
+    }
+}
