@@ -28,6 +28,10 @@ public class GUINationList : GUIShield {
 
     private void OnEnable() {
         Main.ShowAds();
+        // Nations without model folders are hidden from the grid.
+        for (int i = 0; i < showMask.Length; ++i) {
+            showMask[i] = ExtResources.GetFolderNodes("ArmorModels", Global.GetNation(i)).IsValid;
+        }
     }
 
     private void OnDestroy() {
