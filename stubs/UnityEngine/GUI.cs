@@ -151,12 +151,11 @@ namespace UnityEngine
         }
     }
 
+    // Space around a control (only the sides the scripts set).
     public class RectOffset
     {
         public int left;
-        public int right;
         public int top;
-        public int bottom;
     }
 
     // How a style looks in one state (only the normal state is used).

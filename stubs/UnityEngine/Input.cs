@@ -49,11 +49,11 @@ namespace UnityEngine
         // True only in the frame the key went down.
         public static bool GetKeyDown(KeyCode key) => Array.IndexOf(keysDown, key) >= 0;
 
-        // Input for the coming frame; null means none.
+        // Input for the coming frame.
         internal static void BeginFrame(Touch[] frameTouches, KeyCode[] frameKeysDown)
         {
-            touches = frameTouches ?? new Touch[0];
-            keysDown = frameKeysDown ?? new KeyCode[0];
+            touches = frameTouches;
+            keysDown = frameKeysDown;
             if (touches.Length > 0)
             {
                 mousePosition = touches[0].position;
