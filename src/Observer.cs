@@ -25,14 +25,15 @@ public class Observer : MonoBehaviour
 	{
 		this.defaultPos = base.transform.position;
 		this.defaultRot = base.transform.rotation;
+		// Created here, hidden, because the first OnEnable runs before Start and the settings and
+		// screen callbacks dereference the crosshair group.
+		this.cg = CrosshairGroup.Create(this.relStartHolderPos);
+		this.cg.Hide();
 	}
 
 	private void Start()
 	{
 		this.iv = base.GetComponent<InfoViewer>();
-		// Must run before the settings and screen callbacks below, since both dereference the
-		// crosshair group.
-		this.cg = CrosshairGroup.Create(this.relStartHolderPos);
 		this.OnSettingsChanged();
 		this.OnScreenResized();
 		// Subscribed after the first manual call; OnDestroy must unsubscribe because the events
@@ -264,8 +265,6 @@ public class Observer : MonoBehaviour
 		}
 		this.OnSettingsChanged();
 		this.OnScreenResized();
-		// Relies on Start having created cg; on the first enable OnEnable runs before Start, so cg
-		// must already be set by then.
 		this.cg.Show();
 		this.cg.Move(this.relStartHolderPos);
 	}
