@@ -1,6 +1,6 @@
 // Stand-in for Google Mobile Ads' AdSize: the documented banner sizes in dp. A smart banner
 // is as wide as the screen with a device-dependent height, so it carries no fixed size, only
-// the IsSmartBanner flag. Sizes compare by reference, as the plugin's class does.
+// the IsSmartBanner flag. A class, so AdsController's == compares references.
 namespace GoogleMobileAds.Api
 {
     public class AdSize
