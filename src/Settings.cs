@@ -21,6 +21,7 @@ public static class Settings
 		// -2 and -1 mirror Unity's SleepTimeout.SystemSetting and NeverSleep values that
 		// neverSleep writes to the screen.
 		Settings.sleepTimeout = (PlayerPrefs.HasKey("sleepTimeout") ? PlayerPrefs.GetInt("sleepTimeout") : -2);
+		Screen.sleepTimeout = Settings.sleepTimeout;
 		Settings.language = (LANGUAGE)(PlayerPrefs.HasKey("language") ? PlayerPrefs.GetInt("language") : ((int)Settings.defaultLanguage));
 		Settings.hueRange.min = (PlayerPrefs.HasKey("hueRange.min") ? PlayerPrefs.GetFloat("hueRange.min") : Settings.defaultHueRange.min);
 		Settings.hueRange.max = (PlayerPrefs.HasKey("hueRange.max") ? PlayerPrefs.GetFloat("hueRange.max") : Settings.defaultHueRange.max);

@@ -209,9 +209,13 @@ namespace UnityEngine
                     m.Send("Start", null);
                 }
             }
-            foreach (MonoBehaviour m in all.Where(m => m.Live && m.started))
+            // A behaviour enabled during this Update phase gets its first Update next frame.
+            foreach (MonoBehaviour m in all.Where(m => m.Live && m.started).ToList())
             {
-                m.Send("Update", null);
+                if (m.Live)
+                {
+                    m.Send("Update", null);
+                }
             }
             MonoBehaviour.RunTimers();
             GUI.BeginFrame(tap);
