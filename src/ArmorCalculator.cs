@@ -198,8 +198,8 @@ public static class ArmorCalculator
         {
             float cosAlpha = Mathf.Cos(Mathf.Deg2Rad * angle);
             // Line-of-sight thickness is thickness / cos(angle); 20 at 60 degrees gives 40.
-            // Exactly 90 degrees is mapped to infinity.
-            return cosAlpha == 0.0f ? float.PositiveInfinity : thickness / cosAlpha;
+            // 90 degrees, whose cosine in float is a hair below 0, is mapped to infinity.
+            return cosAlpha <= 0.0f ? float.PositiveInfinity : thickness / cosAlpha;
         }
         // Other tags ignore the angle and use the flat thickness.
         return thickness;

@@ -124,13 +124,15 @@ public class InfoViewer : MonoBehaviour
         crosshairPos = observer.GetCrosshairPos();
         // An empty or null result returns early and leaves the previous impact list and showInfo
         // unchanged.
-        impact = ArmorCalculator.GetImpacts(crosshairPos);
+        List<Impact> result = ArmorCalculator.GetImpacts(crosshairPos);
 
-        if (impact == null || impact.Count <= 0)
+        if (result == null || result.Count <= 0)
         {
             return;
         }
 
+        // GetImpacts returns its shared list, so the result is copied to outlive the next call.
+        impact = new List<Impact>(result);
         showInfo = true;
     }
 

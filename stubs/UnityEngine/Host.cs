@@ -250,7 +250,13 @@ namespace UnityEngine
             Frame();
         }
 
-        static List<MonoBehaviour> Behaviours() => GameObject.scene.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+        static List<MonoBehaviour> Behaviours() => Ordered(GameObject.scene.SelectMany(g => g.components)).ToList();
+
+        // Unity's Script Execution Order: the listed script types get their callbacks before all others, in list order.
+        public static List<Type> ExecutionOrder = new List<Type>();
+
+        internal static IEnumerable<MonoBehaviour> Ordered(IEnumerable<Component> components)
+            => components.OfType<MonoBehaviour>().OrderBy(m => ExecutionOrder.Contains(m.GetType()) ? ExecutionOrder.IndexOf(m.GetType()) : ExecutionOrder.Count);
 
         static Touch Finger(int id, Vector2 position, float dx, float dy, TouchPhase phase)
             => new Touch { fingerId = id, position = position, deltaPosition = new Vector2(dx, dy), phase = phase };

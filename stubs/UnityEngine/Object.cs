@@ -123,7 +123,7 @@ namespace UnityEngine
         // This object and its active children became active (Awake, OnEnable) or inactive (OnDisable).
         internal void Propagate(bool active)
         {
-            foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour m in Host.Ordered(components).ToList())
             {
                 if (active)
                 {
@@ -151,7 +151,7 @@ namespace UnityEngine
             Component c = Add(componentType, new HashSet<Type>(), added);
             if (Live)
             {
-                foreach (MonoBehaviour m in added.OfType<MonoBehaviour>())
+                foreach (MonoBehaviour m in Host.Ordered(added))
                 {
                     m.Activate();
                 }
