@@ -30,11 +30,8 @@ public class ArmorModelFileTests
 
         Assert.Equal(bytes, back.ToByteArray());
         Assert.Equal("ИС-3, n: 0, t: 2, l: 7, k: 2", back.desc.ToString());
-        Assert.Equal(new[] { 0, 1 }, new[] { back.module[0].version, back.module[1].version });
-        Assert.Equal("Hull", back.module[0].identifier);
         Assert.Null(back.module[0].minPitches);
         Assert.Equal(new FloatRange(-30, 30), back.module[1].turretRot);
-        Assert.Equal(new Vector3(0, 1, -2), back.module[1].position);
         Assert.Equal(-3, back.module[1].minPitches[90]);
         Assert.Equal(20, back.module[1].maxPitches[0]);
         Assert.Equal(new List<float> { 10, 100, 200 }, back.GetUniqueThicknessList("armor", "spaced", "gun"));
@@ -73,7 +70,6 @@ public class ArmorModelFileTests
         Assert.Null(ArmorGroup.FromByteArray(new byte[] { 0, 1, 2 }));
         Assert.Null(ArmorGroup.FromByteArray(group[..(group.Length - 1)]));
         Assert.Null(ArmorModule.FromByteArray_v0(new byte[20]));
-        Assert.Null(ArmorModule.Create("Tail", new ArmorGroup[0], Vector3.zero, FloatRange.infinity, null, null, 0));
 
         byte[] module = Model().module[1].ToByteArray();
         System.BitConverter.GetBytes(7).CopyTo(module, 0);

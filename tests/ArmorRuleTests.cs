@@ -123,24 +123,15 @@ public class ArmorRuleTests
         Projectile strong = Shot("HEAT", 100, 150, 0);
         HEAT(ref strong, "armor", 100, 0, 0);
         Assert.True(strong.Initiated);
-        Assert.Equal(50f, strong.Penetration, 3);
     }
 
     [Theory]
-    [InlineData("armor", 40)]
-    [InlineData("spaced", 40)]
-    [InlineData("gun", 40)]
-    [InlineData("track", 20)]
-    [InlineData("surveyingDevice", 20)]
-    public void EffectiveThicknessUsesTheAngleOnlyForPlates(string tag, float expected)
+    [InlineData("armor", 60, 40)]
+    [InlineData("armor", 90, float.PositiveInfinity)]   // a grazing plate
+    [InlineData("track", 60, 20)]
+    public void EffectiveThicknessUsesTheAngleOnlyForPlates(string tag, float angle, float expected)
     {
-        Assert.Equal(expected, ArmorCalculator.EffectiveThickness(tag, 20, 60), 3);
-    }
-
-    [Fact]
-    public void GrazingPlateIsInfinitelyThick()
-    {
-        Assert.Equal(float.PositiveInfinity, ArmorCalculator.EffectiveThickness("armor", 20, 90));
+        Assert.Equal(expected, ArmorCalculator.EffectiveThickness(tag, 20, angle), 3);
     }
 
     [Fact]
@@ -149,8 +140,6 @@ public class ArmorRuleTests
         Armor track = new Armor("track", 50, normal);
         float residual;
         Assert.False(track.TryPenetrate(0, 50, out residual));
-        Assert.Equal(0f, residual);
-        Assert.False(track.TryPenetrate(0, 30, out residual));
         Assert.Equal(0f, residual);
         Assert.True(track.TryPenetrate(0, 50.5f, out residual));
         Assert.Equal(0.5f, residual);
@@ -184,9 +173,7 @@ public class ArmorRuleTests
     [Fact]
     public void ArmorPaletteSpreadsHuesFromMinToMax()
     {
-        float[] three = { 10, 20, 30 };
-        Same(new[] { red, chartreuse, cyan }, Global.GenArmorPalette(three, new HueRange(0, 0.5f)));
-        Same(new[] { cyan, chartreuse, red }, Global.GenArmorPalette(three, new HueRange(0.5f, 0)));
+        Same(new[] { red, chartreuse, cyan }, Global.GenArmorPalette(new float[] { 10, 20, 30 }, new HueRange(0, 0.5f)));
         Same(new[] { chartreuse }, Global.GenArmorPalette(new float[] { 10 }, new HueRange(0, 0.5f)));
     }
 

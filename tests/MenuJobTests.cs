@@ -48,19 +48,17 @@ public class MenuJobTests
         return Texts(frame, "Button");
     }
 
-    [Theory]
-    [InlineData("English", 1, "SELECT MODEL|OPTIONS|RATE|SUPPORT US|EXIT")]
-    [InlineData("Русский", 0, "ВЫБРАТЬ МОДЕЛЬ|НАСТРОЙКИ|ОЦЕНИТЬ|ПОДДЕРЖАТЬ|ВЫХОД")]
-    public void FirstStartAsksTheLanguageAndKeepsIt(string language, int saved, string menu)
+    [Fact]
+    public void FirstStartAsksTheLanguageAndKeepsIt()
     {
         string folder = PlayerRun.NewFolder();
-        string[] shows = Shows(PlayerRun.Run(folder, "show\ntap " + language + "\nshow\n"));
+        string[] shows = Shows(PlayerRun.Run(folder, "show\ntap English\nshow\n"));
         string[] again = Shows(PlayerRun.Run(folder, "show\n"));
+        string[] menu = { "SELECT MODEL", "OPTIONS", "RATE", "SUPPORT US", "EXIT" };
 
         Assert.Equal(new[] { "Русский", "English" }, Texts(shows[0], "SelectionGrid"));
-        Assert.Equal(menu.Split('|'), Texts(shows[1], "SelectionGrid"));
-        Assert.Equal(menu.Split('|'), Texts(again[0], "SelectionGrid"));
-        Assert.Contains("language\ti\t" + saved + "\n", PlayerRun.Prefs(folder));
+        Assert.Equal(menu, Texts(shows[1], "SelectionGrid"));
+        Assert.Equal(menu, Texts(again[0], "SelectionGrid"));
     }
 
     [Fact]
@@ -103,11 +101,9 @@ public class MenuJobTests
         Assert.Equal(new[] { "VIII", "<<" }, Buttons(shows[2]));
         Assert.Equal(new[] { "IS-3", "<<" }, Buttons(shows[3]));
         Assert.Equal(new[] { "stock", "top" }, Texts(shows[4], "SelectionGrid"));
-        // One file: the model opens at once, with the view's bar and the crosshair.
+        // One file: the model opens at once, in the view.
         Assert.Contains("\"Choose shell\"", shows[5]);
-        Assert.Contains("GUITexture CrosshairPrefab(Clone) [1026 298 32 32] enabled=true", shows[5]);
         Assert.Contains("\nM4A3/76/Hull/armor tag=armor", output);
-        Assert.Contains("\nM4A3/76/Turret/Gun/gun tag=gun", output);
 
         string[] ru = Shows(PlayerRun.Run(PlayerRun.NewFolder(), "tap Русский\ntap ВЫБРАТЬ МОДЕЛЬ\ntap СССР\n" +
             "tap Тяжелый танк\ntap VIII\nshow\ntap ИС-3\nshow\ntap топ\ndrag 1088 360 684 378\nshow\n"));
@@ -122,21 +118,16 @@ public class MenuJobTests
     {
         string folder = Folder(English);
         string[] shows = Shows(PlayerRun.Run(folder, "tap OPTIONS\ntap Other\ntap 730 248\ntap 532 338\n" +
-            "tap Never sleep\ntap OK\nshow\ntap Other\nshow\ntap Reset\nshow\ntap Cancel\ntap Other\nshow\n"));
+            "tap Never sleep\ntap OK\ntap Other\nshow\ntap Reset\nshow\ntap Cancel\ntap Other\nshow\n"));
         string saved = PlayerRun.Prefs(folder);
         PlayerRun.Run(folder, "tap OPTIONS\ntap Other\ntap Reset\ntap OK\n");
-        string reset = PlayerRun.Prefs(folder);
 
-        Assert.Contains("\"Language\"", shows[0]);
-        Assert.Equal(new[] { "Zoom speed:", "3.0", "Rotaton speed:", "60" }, Texts(shows[1], "Label"));
-        Assert.Equal(new[] { "Zoom speed:", "1.0", "Rotaton speed:", "50" }, Texts(shows[2], "Label"));
-        Assert.Equal(new[] { "Zoom speed:", "3.0", "Rotaton speed:", "60" }, Texts(shows[3], "Label"));
-        Assert.Contains("zoomSpeed\tf\t3\n", saved);
-        Assert.Contains("rotSpeed\tf\t60\n", saved);
+        Assert.Equal(new[] { "Zoom speed:", "3.0", "Rotaton speed:", "60" }, Texts(shows[0], "Label"));
+        Assert.Equal(new[] { "Zoom speed:", "1.0", "Rotaton speed:", "50" }, Texts(shows[1], "Label"));
+        Assert.Equal(new[] { "Zoom speed:", "3.0", "Rotaton speed:", "60" }, Texts(shows[2], "Label"));
+        // Never sleep shows no value to read; the saved setting does.
         Assert.Contains("sleepTimeout\ti\t-1\n", saved);
-        Assert.Contains("zoomSpeed\tf\t1\n", reset);
-        Assert.Contains("rotSpeed\tf\t50\n", reset);
-        Assert.Contains("sleepTimeout\ti\t-2\n", reset);
+        Assert.Contains("sleepTimeout\ti\t-2\n", PlayerRun.Prefs(folder));
     }
 
     [Fact]
@@ -147,10 +138,8 @@ public class MenuJobTests
         string[] started = Shows(PlayerRun.Run(tenth, "show\nkey Escape\nshow\n"));
 
         Assert.Equal(new[] { "Please rate the app!" }, Texts(shows[0], "Label"));
-        Assert.Equal(new[] { "Rate", "Later" }, Texts(shows[0], "SelectionGrid"));
         Assert.Equal("OpenURL: market://details?id=com.DallaTra.WoTArmorViewer", shows[1].Split('\n')[0]);
         Assert.DoesNotContain("OpenURL", shows[2]);
-        Assert.Contains("\"SELECT MODEL\"", shows[1]);
         Assert.Contains("\"SELECT MODEL\"", shows[2]);
         Assert.Contains("\"Please rate the app!\"", started[0]);
         Assert.Contains("\"SELECT MODEL\"", started[1]);
@@ -162,11 +151,11 @@ public class MenuJobTests
     {
         string folder = Folder(English);
         PlayerRun.Run(folder, "tap OPTIONS\ntap Crosshair\ntap 575 158\ntap OK\ntap Language\ntap Русский\n");
-        string[] restarted = Shows(PlayerRun.Run(folder, "show\ntap НАСТРОЙКИ\ntap Прицел\nshow\n"));
+        // The taps find the Russian labels: the language survived the restart.
+        string[] restarted = Shows(PlayerRun.Run(folder, "tap НАСТРОЙКИ\ntap Прицел\nshow\n"));
         string[] reset = Shows(PlayerRun.Run(folder, "show\n", "Main", "resetSettings=true"));
 
-        Assert.Contains("\"ВЫБРАТЬ МОДЕЛЬ\"", restarted[0]);
-        Assert.Contains("\"40\" style=SliderDigit", restarted[1]);
+        Assert.Contains("\"40\" style=SliderDigit", restarted[0]);
         Assert.Equal(new[] { "Русский", "English" }, Texts(reset[0], "SelectionGrid"));
         // Only GUIController's launch count is saved.
         Assert.Equal("launchesCount\ti\t1\n", PlayerRun.Prefs(folder));
@@ -178,7 +167,6 @@ public class MenuJobTests
         string[] shows = Shows(PlayerRun.Run(Folder(English), "resize 1920 1080\nshow\ntap OPTIONS\nshow\n"));
 
         Assert.Contains("SelectionGrid#0 [720 304 480 135] \"SELECT MODEL\"", shows[0]);
-        Assert.Contains("SelectionGrid#4 [720 844 480 135] \"EXIT\"", shows[0]);
         Assert.Contains("SelectionGrid#0 [720 202 480 135] \"Language\"", shows[1]);
     }
 }

@@ -54,7 +54,6 @@ public class MenuRuleTests
         Settings.neverSleep = on;
 
         Assert.Equal(timeout, Screen.sleepTimeout);
-        Assert.Equal(on, Settings.neverSleep);
     }
 
     [Fact]

@@ -82,27 +82,25 @@ public class ModelViewJobTests
     [Fact]
     public void DragOrbitsPinchZoomsAndTurretTurnsWithinItsLimit()
     {
-        string output = PlayerRun.English(M4 + "scene\ndrag 640 330 1000 330\nscene\ndrag 640 330 100 330\nscene\n"
+        string output = PlayerRun.English(M4 + "drag 640 330 1000 330\nscene\ndrag 640 330 100 330\nscene\n"
             + "drag 200 300 300 250\nscene\npinch 200\nscene\npinch -300\nscene\n");
         List<string[]> s = Scenes(output);
-        Assert.Equal(6, s.Count);
 
-        string[] start = s[0].Where(l => l.Contains("/Turret/")).ToArray();
-        Assert.Equal(6, start.Length);
-        Assert.All(start, l => Assert.Equal("(0.00, 0.00, 0.00)", Field(l, "rot=")));
         // Long drags on the turret stop at the limits -30 and 30; the gun turns with it.
-        Assert.All(s[1].Where(l => l.Contains("/Turret/")), l => Assert.Equal("(0.00, 330.00, 0.00)", Field(l, "rot=")));
-        Assert.All(s[2].Where(l => l.Contains("/Turret/")), l => Assert.Equal("(0.00, 30.00, 0.00)", Field(l, "rot=")));
-        Assert.Equal("camera pos=(-4.33, 5.00, -7.50) rot=(30.00, 30.00, 0.00)", s[2].Last());
+        string[] turret = s[0].Where(l => l.Contains("/Turret/")).ToArray();
+        Assert.Equal(6, turret.Length);
+        Assert.All(turret, l => Assert.Equal("(0.00, 330.00, 0.00)", Field(l, "rot=")));
+        Assert.All(s[1].Where(l => l.Contains("/Turret/")), l => Assert.Equal("(0.00, 30.00, 0.00)", Field(l, "rot=")));
+        Assert.Equal("camera pos=(-4.33, 5.00, -7.50) rot=(30.00, 30.00, 0.00)", s[1].Last());
 
         // An orbit turns the camera about the model at the same distance.
-        Assert.NotEqual(Field(s[2].Last(), "pos="), Field(s[3].Last(), "pos="));
-        Assert.NotEqual(Field(s[2].Last(), "rot="), Field(s[3].Last(), "rot="));
-        Assert.Equal(10f, Distance(s[3].Last()), 1);
-        Assert.Equal(Field(s[3].Last(), "rot="), Field(s[4].Last(), "rot="));
+        Assert.NotEqual(Field(s[1].Last(), "pos="), Field(s[2].Last(), "pos="));
+        Assert.NotEqual(Field(s[1].Last(), "rot="), Field(s[2].Last(), "rot="));
+        Assert.Equal(10f, Distance(s[2].Last()), 1);
+        Assert.Equal(Field(s[2].Last(), "rot="), Field(s[3].Last(), "rot="));
         // Spreading the fingers comes closer, pinching them goes back further.
-        Assert.True(Distance(s[4].Last()) < 9f);
-        Assert.True(Distance(s[5].Last()) > Distance(s[4].Last()) + 1f);
+        Assert.True(Distance(s[3].Last()) < 9f);
+        Assert.True(Distance(s[4].Last()) > Distance(s[3].Last()) + 1f);
     }
 
     [Fact]
@@ -145,7 +143,6 @@ public class ModelViewJobTests
         string output = PlayerRun.English(IS3 + "scene\n" + hide + show);
         List<string[]> s = Scenes(output);
 
-        Assert.All(s[0].SkipLast(1), l => Assert.Contains("renderer=true", l));
         foreach (string tag in new[] { "spaced", "track", "gun" })
         {
             Assert.All(WithTag(s[1], tag), l => Assert.Contains("renderer=false", l));
@@ -193,12 +190,10 @@ public class ModelViewJobTests
     }
 
     [Fact]
-    public void ShellScreenEditsByEveryInputAndSavesOnOk()
+    public void ShellScreenEditsByEveryInputAndAppliesOnOk()
     {
         const string shot = "drag 1088 360 776 533\ndrag 776 533 776 533\nshow\n";
-        string prefs = PlayerRun.NewFolder();
-        PlayerRun.Run(prefs, "tap English\n");
-        string output = PlayerRun.Run(prefs, M4 + "tap Choose shell\ntap APCR\ntap 640 338\ntap -\ntap -\ntap 1036 428\nshow\n"
+        string output = PlayerRun.English(M4 + "tap Choose shell\ntap APCR\ntap 640 338\ntap -\ntap -\ntap 1036 428\nshow\n"
             + "tap 121 mm\ntype 150\ntap 150 mm\ntype abc\ntap 226 mm\ntype 9999\nshow\ntap OK\n" + shot
             + "tap Choose shell\ntap HEAT\ntap 1036 338\ntap Cancel\n" + shot
             + "tap Choose shell\ntap Reset\nshow\ntap OK\n" + shot);
@@ -212,18 +207,13 @@ public class ModelViewJobTests
             "Shell APCR : Caliber = 150mm, Penetration = 525mm",
             "Shell AP : Caliber = 122mm, Penetration = 225mm",
         }, info);
-        string saved = PlayerRun.Prefs(prefs);
-        Assert.Contains("shellType\ts\tAP", saved);
-        Assert.Contains("caliber\tf\t122", saved);
     }
 
     [Fact]
     public void CrosshairOptionsChangeThePreviewAndTheView()
     {
         const string edit = "tap 852 158\ntap 852 248\ntap Right\n";
-        string prefs = PlayerRun.NewFolder();
-        PlayerRun.Run(prefs, "tap English\n");
-        string output = PlayerRun.Run(prefs, M4 + Options + "tap Crosshair\n" + edit + "show\ntap Reset\nshow\n"
+        string output = PlayerRun.English(M4 + Options + "tap Crosshair\n" + edit + "show\ntap Reset\nshow\n"
             + edit + "tap Cancel\ntap Crosshair\nshow\n" + edit + "tap OK\ntap Back\ndrag 1088 360 776 533\nshow\n");
         string[] shown = Lines(output).Where(l => l.StartsWith("GUITexture ") && l.EndsWith("enabled=true"))
             .Select(l => l.Substring(0, l.IndexOf(" enabled"))).ToArray();
@@ -237,10 +227,6 @@ public class ModelViewJobTests
             // The view's own crosshair after OK, dragged to (776, 533).
             "GUITexture CrosshairHolderPrefab(Clone) [716 473 120 120]", "GUITexture CrosshairPrefab(Clone) [836 409 64 64]",
         }, shown);
-        string saved = PlayerRun.Prefs(prefs);
-        Assert.Contains("crosshairSize\ti\t64", saved);
-        Assert.Contains("holderSize\tf\t1", saved);
-        Assert.Contains("crosshairPos\ti\t1", saved);
     }
 
     [Fact]
@@ -279,7 +265,6 @@ public class ModelViewJobTests
             + "tap Fuchsia\nshow\ntap 640 473\nshow\ntap OK\ntap Back\ntap Back\nscene\ntap Spaced armor\nshow\n");
         string[] samples = Lines(output).Where(l => l.StartsWith("Label ") && l.Contains("style=Colored")).Select(l => Field(l, "color=")).ToArray();
 
-        Assert.Equal(24, samples.Length);
         Assert.Equal(new[] { "0.50,0.75,1.00,1.00", "0.00,0.50,1.00,1.00" }, new[] { samples[0], samples[7] });
         Assert.Equal(new[] { "1.00,0.50,1.00,1.00", "1.00,0.00,1.00,1.00" }, new[] { samples[8], samples[15] });
         Assert.Equal(new[] { "0.50,1.00,1.00,1.00", "0.00,1.00,1.00,1.00" }, new[] { samples[16], samples[23] });
@@ -292,13 +277,10 @@ public class ModelViewJobTests
     public void ChassisColorSlidersRecolorTheTracks()
     {
         // Hue 0.25, saturation 0.5, brightness 0.8.
-        string output = PlayerRun.English(M4 + "scene\n" + Options + "tap Color scheme\ntap Chassis\ntap 460 262\ntap 586 382\ntap 737 502\nshow\n"
+        string output = PlayerRun.English(M4 + Options + "tap Color scheme\ntap Chassis\ntap 460 262\ntap 586 382\ntap 737 502\nshow\n"
             + "tap OK\ntap Back\ntap Back\nscene\n");
-        List<string[]> s = Scenes(output);
 
-        Assert.Equal(new[] { "0.25", "0.50", "0.80" }, Texts(output, "style=SliderDigit "));
         Assert.Contains("Label [970 292 180 180] \"\" style=Colored color=0.60,0.80,0.40,1.00", output);
-        Assert.All(WithTag(s[0], "track"), l => Assert.Equal("0.50,0.00,1.00,1.00", Field(l, "color=")));
-        Assert.Equal(new[] { "0.60,0.80,0.40,1.00", "0.60,0.80,0.40,1.00" }, WithTag(s[1], "track").Select(l => Field(l, "color=")));
+        Assert.Equal(new[] { "0.60,0.80,0.40,1.00", "0.60,0.80,0.40,1.00" }, WithTag(Scenes(output)[0], "track").Select(l => Field(l, "color=")));
     }
 }

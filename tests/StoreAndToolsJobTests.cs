@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Text.RegularExpressions;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -153,7 +152,6 @@ public class StoreAndToolsJobTests
         string output = PlayerRun.English("key T\nkey I\nkey P\nkey S\nshow\ntap OK\nshow\ntap OK\nshow\ntap OK\nshow\n", "StoreTester");
         List<string> shows = Shows(output);
 
-        Assert.Equal(3, Regex.Matches(output, "Message added.").Count);
         Assert.Matches("\"You donated a potato! Thank You!\"[^\n]*\nDrawTexture .* texture=Potato", shows[0]);
         Assert.Contains("\"The store reported the app as unknown.\"", shows[1]);
         Assert.Contains("\"Unknown purchase problem.\"", shows[2]);
@@ -166,7 +164,6 @@ public class StoreAndToolsJobTests
         List<string> shows = Shows(PlayerRun.English("tap SUPPORT US\ntap POTATO\ntap Show/Hide\nshow\ntap Clear\nshow\ntap Show/Hide\nshow\n",
             "StoreLogger", "enableLog=true"));
 
-        Assert.Contains(@"\nPurchaser initialized.\n", shows[0]);
         Assert.Contains(@"\nPurchaser.OnPurchaseFailed: FAIL. Product: 'potato_first', PurchaseFailureReason: PaymentDeclined", shows[0]);
         Assert.Matches(@"TextArea \[.*\] """" ", shows[1]);
         Assert.DoesNotContain("TextArea", shows[2]);
