@@ -16,6 +16,7 @@ namespace UnityEngine
 
     public static class Debug
     {
+        // As in the Unity editor, where the scripts' debug logging is on.
         public static bool isDebugBuild => true;
 
         public static void Log(object message) => Host.Output(message == null ? "Null" : message.ToString());
@@ -27,6 +28,5 @@ namespace UnityEngine
         internal static double now => frame / 30.0;
 
         public static float deltaTime => 1f / 30f;
-        public static float time => (float)now;
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         public string style;
         public Color color;
         public string texture;
-        public int depth;
     }
 
     public static class GUI
@@ -33,7 +32,7 @@ namespace UnityEngine
         // Tints the backgrounds of the controls drawn after it is set.
         public static Color backgroundColor { get; set; } = Color.white;
 
-        // Order among the scripts' OnGUI layers; lower is in front.
+        // Order among the scripts' OnGUI layers, lower in front; only kept, as taps go to the first control drawn.
         public static int depth { get; set; }
 
         // Starts a frame's drawing; tap is where the screen was tapped this frame, if it was.
@@ -52,8 +51,7 @@ namespace UnityEngine
                 text = text ?? string.Empty,
                 style = style?.name,
                 color = backgroundColor,
-                texture = image?.name,
-                depth = depth
+                texture = image?.name
             };
             records.Add(record);
             return record;

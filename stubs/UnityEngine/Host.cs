@@ -15,6 +15,9 @@ namespace UnityEngine
         static bool ended;
         static List<GUIRecord> last = new List<GUIRecord>();
 
+        // Unity's Script Execution Order: the listed script types get their callbacks before all others, in list order.
+        public static List<Type> ExecutionOrder = new List<Type>();
+
         public static IReadOnlyList<GUIRecord> LastFrame => last;
         public static bool HasQuit => ended || Application.quitRequested;
 
@@ -43,8 +46,8 @@ namespace UnityEngine
         public static void Tap(float x, float y)
         {
             Vector2 p = new Vector2(x, Screen.height - y);
-            Run(new[] { Finger(0, p, 0f, 0f, TouchPhase.Began) }, null, new Vector2(x, y));
-            Run(new[] { Finger(0, p, 0f, 0f, TouchPhase.Ended) }, null, null);
+            Run(new[] { Finger(p, 0f, 0f, TouchPhase.Began) }, null, new Vector2(x, y));
+            Run(new[] { Finger(p, 0f, 0f, TouchPhase.Ended) }, null, null);
             Settle();
         }
 
@@ -64,12 +67,12 @@ namespace UnityEngine
         public static void Drag(float x1, float y1, float x2, float y2)
         {
             float dx = (x2 - x1) / 10f, dy = (y1 - y2) / 10f, h = Screen.height;
-            Run(new[] { Finger(0, new Vector2(x1, h - y1), 0f, 0f, TouchPhase.Began) }, null, null);
+            Run(new[] { Finger(new Vector2(x1, h - y1), 0f, 0f, TouchPhase.Began) }, null, null);
             for (int i = 1; i <= 10; i++)
             {
-                Run(new[] { Finger(0, new Vector2(x1 + dx * i, h - y1 + dy * i), dx, dy, TouchPhase.Moved) }, null, null);
+                Run(new[] { Finger(new Vector2(x1 + dx * i, h - y1 + dy * i), dx, dy, TouchPhase.Moved) }, null, null);
             }
-            Run(new[] { Finger(0, new Vector2(x2, h - y2), 0f, 0f, TouchPhase.Ended) }, null, null);
+            Run(new[] { Finger(new Vector2(x2, h - y2), 0f, 0f, TouchPhase.Ended) }, null, null);
             Settle();
         }
 
@@ -81,7 +84,7 @@ namespace UnityEngine
             {
                 TouchPhase phase = i == 0 ? TouchPhase.Began : i == 11 ? TouchPhase.Ended : TouchPhase.Moved;
                 float x = half + step * Math.Min(i, 10), move = phase == TouchPhase.Moved ? step : 0f;
-                Run(new[] { Finger(0, new Vector2(cx - x, cy), 0f - move, 0f, phase), Finger(1, new Vector2(cx + x, cy), move, 0f, phase) }, null, null);
+                Run(new[] { Finger(new Vector2(cx - x, cy), -move, 0f, phase), Finger(new Vector2(cx + x, cy), move, 0f, phase) }, null, null);
             }
             Settle();
         }
@@ -92,32 +95,13 @@ namespace UnityEngine
             Settle();
         }
 
-        public static bool Type(string text)
+        public static bool Type(string text) => Answer(k =>
         {
-            TouchScreenKeyboard k = TouchScreenKeyboard.current;
-            if (HasQuit || k == null || k.done || k.wasCanceled)
-            {
-                return false;
-            }
             k.text = text;
             k.done = true;
-            Frame();
-            Settle();
-            return true;
-        }
+        });
 
-        public static bool Cancel()
-        {
-            TouchScreenKeyboard k = TouchScreenKeyboard.current;
-            if (HasQuit || k == null || k.done || k.wasCanceled)
-            {
-                return false;
-            }
-            k.wasCanceled = true;
-            Frame();
-            Settle();
-            return true;
-        }
+        public static bool Cancel() => Answer(k => k.wasCanceled = true);
 
         // Runs frames up to and including the one at the current game time + seconds.
         public static void Wait(float seconds)
@@ -182,12 +166,12 @@ namespace UnityEngine
                 Renderer r = g.GetComponent<Renderer>();
                 if (r != null)
                 {
-                    sb.Append($"{Path(g.transform)} tag={g.tag} renderer={B(r.enabled)} color={(r.material == null ? "none" : C(r.material.color))}"
+                    sb.Append($"{Path(g.transform)} tag={g.tag} renderer={B(r.enabled)} color={C(r.material.color)}"
                         + $" pos={V(g.transform.position)} rot={V(g.transform.rotation.eulerAngles)}\n");
                 }
             }
-            Camera cam = Camera.main;
-            sb.Append(cam == null ? "camera none\n" : $"camera pos={V(cam.transform.position)} rot={V(cam.transform.rotation.eulerAngles)}\n");
+            Transform cam = Camera.main.transform;
+            sb.Append($"camera pos={V(cam.position)} rot={V(cam.rotation.eulerAngles)}\n");
             return sb.ToString();
         }
 
@@ -244,6 +228,20 @@ namespace UnityEngine
             return ended;
         }
 
+        // The open keyboard gets the user's answer, then frames run; false when no keyboard is open.
+        static bool Answer(Action<TouchScreenKeyboard> answer)
+        {
+            TouchScreenKeyboard k = TouchScreenKeyboard.current;
+            if (HasQuit || k == null || k.done || k.wasCanceled)
+            {
+                return false;
+            }
+            answer(k);
+            Frame();
+            Settle();
+            return true;
+        }
+
         static void Settle()
         {
             Frame();
@@ -252,14 +250,11 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Behaviours() => Ordered(GameObject.scene.SelectMany(g => g.components)).ToList();
 
-        // Unity's Script Execution Order: the listed script types get their callbacks before all others, in list order.
-        public static List<Type> ExecutionOrder = new List<Type>();
-
         internal static IEnumerable<MonoBehaviour> Ordered(IEnumerable<Component> components)
             => components.OfType<MonoBehaviour>().OrderBy(m => ExecutionOrder.Contains(m.GetType()) ? ExecutionOrder.IndexOf(m.GetType()) : ExecutionOrder.Count);
 
-        static Touch Finger(int id, Vector2 position, float dx, float dy, TouchPhase phase)
-            => new Touch { fingerId = id, position = position, deltaPosition = new Vector2(dx, dy), phase = phase };
+        static Touch Finger(Vector2 position, float dx, float dy, TouchPhase phase)
+            => new Touch { position = position, deltaPosition = new Vector2(dx, dy), phase = phase };
 
         static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 

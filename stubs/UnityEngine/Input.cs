@@ -9,8 +9,7 @@ namespace UnityEngine
         Began,
         Moved,
         Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     // Only the keys the scripts ask for.
@@ -31,7 +30,6 @@ namespace UnityEngine
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     public static class Input
@@ -44,7 +42,7 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => touches[index];
 
         // Pixels from the bottom-left; follows the first touch and stays where it was last.
-        public static Vector3 mousePosition { get; internal set; }
+        public static Vector3 mousePosition { get; private set; }
 
         // True only in the frame the key went down.
         public static bool GetKeyDown(KeyCode key) => Array.IndexOf(keysDown, key) >= 0;

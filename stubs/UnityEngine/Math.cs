@@ -279,20 +279,15 @@ namespace UnityEngine
     public struct Ray
     {
         public Vector3 origin;
-        private Vector3 dir;
 
         public Ray(Vector3 origin, Vector3 direction)
         {
             this.origin = origin;
-            dir = direction.normalized;
+            this.direction = direction.normalized;
         }
 
         // Always of unit length.
-        public Vector3 direction
-        {
-            get => dir;
-            set => dir = value.normalized;
-        }
+        public Vector3 direction { get; }
     }
 
     public static class Mathf

@@ -183,8 +183,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
-        public T[] GetComponentsInChildren<T>() => Subtree(true).SelectMany(g => g.GetComponents<T>()).ToArray();
-
         // This object and its descendants, parents first; with activeOnly, inactive branches are left out.
         internal List<GameObject> Subtree(bool activeOnly)
         {
@@ -286,13 +284,13 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>() => gameObject.Subtree(true).SelectMany(g => g.GetComponents<T>()).ToArray();
 
         public void BroadcastMessage(string methodName, object parameter = null) => gameObject.BroadcastMessage(methodName, parameter);
     }

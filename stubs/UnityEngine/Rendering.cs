@@ -12,22 +12,10 @@ namespace UnityEngine
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
 
-        // Each vertex normal is the normalized sum of the face normals of the triangles using it.
+        // Vertex normals only shade what is drawn, and nothing is drawn here, so none are kept.
         public void RecalculateNormals()
         {
-            Vector3[] n = new Vector3[vertices.Length];
-            for (int i = 0; i + 2 < triangles.Length; i += 3)
-            {
-                Vector3 a = vertices[triangles[i]];
-                Vector3 face = Vector3.Cross(vertices[triangles[i + 1]] - a, vertices[triangles[i + 2]] - a);
-                for (int k = 0; k < 3; k++)
-                {
-                    n[triangles[i + k]] += face;
-                }
-            }
-            normals = n.Select(v => v.normalized).ToArray();
         }
     }
 
@@ -58,12 +46,11 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
 
+        // The shader only says how to draw, and nothing is drawn here, so it isn't kept.
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
     }
 
@@ -109,7 +96,6 @@ namespace UnityEngine
     public class GUITexture : Behaviour
     {
         public Rect pixelInset { get; set; }
-        public Texture texture { get; set; }
     }
 
     // A perspective camera: vertical field of view 60 degrees, near plane 0.3, aspect of the screen.
@@ -133,7 +119,6 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Vector3 normal;
-        public float distance;
         public Collider collider;
     }
 
@@ -174,7 +159,7 @@ namespace UnityEngine
                             continue;
                         }
                         best = d;
-                        hitInfo = new RaycastHit { point = ray.origin + dir * d, normal = Vector3.Cross(e1, e2).normalized, distance = d, collider = c };
+                        hitInfo = new RaycastHit { point = ray.origin + dir * d, normal = Vector3.Cross(e1, e2).normalized, collider = c };
                     }
                 }
             }

@@ -10,39 +10,21 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        static readonly (Type type, string[] extensions)[] kinds =
-        {
-            (typeof(Texture), new[] { ".png", ".jpg", ".jpeg", ".tga", ".psd", ".gif", ".bmp" }),
-            (typeof(TextAsset), new[] { ".txt", ".bytes", ".json", ".xml", ".csv" }),
-            (typeof(GUISkin), new[] { ".guiskin" }),
-            (typeof(GameObject), new[] { ".prefab" }),
-        };
         static readonly Dictionary<string, Type> componentTypes = new Dictionary<string, Type>();
 
-        // path has no extension; where several files match, the one whose extension fits T is taken. Missing: null.
+        // path has no extension: the file of that name is the asset. Missing: null.
         public static T Load<T>(string path) where T : Object
         {
             string full = Path.Combine(Application.dataPath, "Resources", path);
             string dir = Path.GetDirectoryName(full), name = Path.GetFileName(full);
-            if (!Directory.Exists(dir))
+            string file = Directory.Exists(dir) ? Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name) : null;
+            if (file == null)
             {
                 return null;
             }
-            string[] files = Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == name)
-                .OrderBy(f => f, StringComparer.Ordinal).ToArray();
-            if (files.Length == 0)
-            {
-                return null;
-            }
-            string file = files.FirstOrDefault(f => kinds.Any(k => k.type.IsAssignableFrom(typeof(T)) && k.extensions.Contains(Path.GetExtension(f).ToLowerInvariant())))
-                ?? files[0];
             if (typeof(T) == typeof(TextAsset))
             {
                 return new TextAsset(name, File.ReadAllBytes(file)) as T;
-            }
-            if (typeof(Texture).IsAssignableFrom(typeof(T)))
-            {
-                return new Texture2D(name) as T;
             }
             if (typeof(T) == typeof(GUISkin))
             {
@@ -57,7 +39,7 @@ namespace UnityEngine
                 }
                 return prefab as T;
             }
-            return null;
+            return new Texture2D(name) as T;
         }
 
         // Assets here hold no native memory; the object stays usable, as a reloadable asset does in Unity.
@@ -75,7 +57,7 @@ namespace UnityEngine
                 type = AppDomain.CurrentDomain.GetAssemblies()
                     .Where(a => a == typeof(Component).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine"))
                     .SelectMany(a => a.GetTypes())
-                    .First(t => (t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t));
+                    .First(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
                 componentTypes[name] = type;
             }
             return type;

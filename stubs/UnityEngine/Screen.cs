@@ -1,5 +1,5 @@
-// Stand-in for Unity's Screen and ScreenOrientation: the host sets the size (and dpi); the scripts set
-// orientation and sleep options, which have no effect here.
+// Stand-in for Unity's Screen and ScreenOrientation: the host sets the size; the scripts set orientation
+// and sleep options, which have no effect here.
 namespace UnityEngine
 {
     public enum ScreenOrientation
@@ -12,8 +12,8 @@ namespace UnityEngine
         public static int width { get; private set; }
         public static int height { get; private set; }
 
-        // 0 when unknown.
-        public static float dpi { get; internal set; }
+        // The screen's density is unknown here, which Unity reports as 0.
+        public static float dpi => 0f;
 
         public static ScreenOrientation orientation { get; set; }
         public static bool autorotateToPortrait { get; set; }

@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public enum TouchScreenKeyboardType
     {
-        Default,
         NumbersAndPunctuation
     }
 
@@ -16,7 +15,7 @@ namespace UnityEngine
         // The host delivers typed text.
         public static bool isSupported => true;
 
-        public string text { get; set; }
+        public string text { get; internal set; }
         public bool done { get; internal set; }
         public bool wasCanceled { get; internal set; }
 

@@ -1,8 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the configuration builder, the store
 // controller and the products it hands to the app's IStoreListener. There is no store behind
 // it, so it answers unpaid: no product has a receipt, prices are unknown (empty) and every
-// purchase fails with PaymentDeclined. Only StoreStandIn (tests) can grant a receipt or
-// complete a purchase.
+// purchase fails with PaymentDeclined. Only StoreStandIn (tests) can grant a receipt.
 using System.Collections.Generic;
 using UnityEngine.Purchasing.Extension;
 
@@ -23,8 +22,7 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     // Order as in StoreHelper's texts, which are indexed by these values.
@@ -73,15 +71,15 @@ namespace UnityEngine.Purchasing
             this.type = type;
         }
 
-        public string id { get; private set; }
-        public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
+        public string id { get; }
+        public string storeSpecificId { get; }
+        public ProductType type { get; }
     }
 
     public class ProductMetadata
     {
         // No store answers with a price, so none is shown.
-        public string localizedPriceString { get { return string.Empty; } }
+        public string localizedPriceString => string.Empty;
     }
 
     public class Product
@@ -89,12 +87,12 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition)
         {
             this.definition = definition;
-            metadata = new ProductMetadata();
         }
 
-        public ProductDefinition definition { get; private set; }
-        public ProductMetadata metadata { get; private set; }
-        public bool availableToPurchase { get { return true; } }
+        public ProductDefinition definition { get; }
+        public ProductMetadata metadata { get; } = new ProductMetadata();
+        // Every product the builder added is on sale; it is the payment that fails.
+        public bool availableToPurchase => true;
         public bool hasReceipt { get; internal set; }
     }
 
@@ -109,14 +107,10 @@ namespace UnityEngine.Purchasing
         }
     }
 
+    // No purchase completes here, so none is ever made.
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
-
-        public Product purchasedProduct { get; private set; }
+        public Product purchasedProduct { get; }
     }
 
     public class ConfigurationBuilder
@@ -130,10 +124,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            if (products.Find(d => d.id == id) == null)
-            {
-                products.Add(new ProductDefinition(id, type));
-            }
+            products.Add(new ProductDefinition(id, type));
             return this;
         }
     }
@@ -151,15 +142,9 @@ namespace UnityEngine.Purchasing
     public static class UnityPurchasing
     {
         // Answers at once: there is no store to wait for. The controller holds exactly the
-        // products added to the builder; with none, initialization fails.
+        // products added to the builder.
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (builder.products.Count == 0)
-            {
-                StoreStandIn.controller = null;
-                listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                return;
-            }
             StoreController controller = new StoreController(listener);
             foreach (ProductDefinition definition in builder.products)
             {
@@ -172,15 +157,14 @@ namespace UnityEngine.Purchasing
 
     internal class StoreController : IStoreController, IExtensionProvider
     {
-        internal readonly IStoreListener listener;
-        private readonly ProductCollection collection = new ProductCollection();
+        private readonly IStoreListener listener;
 
         internal StoreController(IStoreListener listener)
         {
             this.listener = listener;
         }
 
-        public ProductCollection products { get { return collection; } }
+        public ProductCollection products { get; } = new ProductCollection();
 
         // Nobody pays here: every purchase is declined.
         public void InitiatePurchase(Product product)
