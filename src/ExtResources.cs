@@ -30,15 +30,13 @@ public static class ExtResources
     public static ListWrapper<FolderNode> GetFolderNodes(params string[] path)
     {
         List<FolderNode> list = new List<FolderNode>();
-        List<string> names = new List<string>();
 
         foreach (string rest in Below(path))
         {
             int slash = rest.IndexOf('/');
-            if (slash == -1 || names.Contains(rest.Substring(0, slash)))
+            if (slash == -1 || list.Exists(node => node.Name == rest.Substring(0, slash)))
                 continue;
 
-            names.Add(rest.Substring(0, slash));
             list.Add(new FolderNode(rest.Substring(0, slash)));
         }
 
