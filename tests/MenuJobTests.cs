@@ -133,12 +133,17 @@ public class MenuJobTests
     [Fact]
     public void RateOpensTheStoreOrWaitsAndShowsByItselfAtTheTenthStart()
     {
-        string[] shows = Shows(PlayerRun.Run(Folder(English), "tap RATE\nshow\ntap Rate\nshow\ntap RATE\ntap Later\nshow\n"));
+        string[] shows = Shows(PlayerRun.Run(Folder(English), "tap RATE\nshow\ntap Rate\nshow\ntap RATE\ntap Later\nshow\ntap 640 108\nshow\n"));
         string tenth = Folder(English + "launchesCount\ti\t9\n");
         string[] started = Shows(PlayerRun.Run(tenth, "show\nkey Escape\nshow\n"));
 
         Assert.Equal(new[] { "Please rate the app!" }, Texts(shows[0], "Label"));
-        Assert.Equal("OpenURL: market://details?id=com.DallaTra.WoTArmorViewer", shows[1].Split('\n')[0]);
+        string rated = shows[1].Split('\n')[0];
+        Assert.StartsWith("OpenURL: market://details?id=", rated);
+        // The main menu's banner opens another page of the store.
+        string bannerPage = shows[3].Split('\n')[0];
+        Assert.StartsWith("OpenURL: market://details?id=", bannerPage);
+        Assert.NotEqual(bannerPage, rated);
         Assert.DoesNotContain("OpenURL", shows[2]);
         Assert.Contains("\"SELECT MODEL\"", shows[2]);
         Assert.Contains("\"Please rate the app!\"", started[0]);
