@@ -91,9 +91,9 @@ public class ListWrapper<T>
     /// <summary>
     /// False where there is nothing to list.
     /// </summary>
-    public bool IsValid { get { return list != null && list.Count > 0; } }
+    public bool IsValid { get { return list.Count > 0; } }
 
-    public int Count { get { return list == null ? 0 : list.Count; } }
+    public int Count { get { return list.Count; } }
 
     public List<T>.Enumerator GetEnumerator()
     {

@@ -13,7 +13,7 @@ public class MenuRuleTests
     /// <summary>
     /// Starts the player's scene in this process on a settings folder holding prefs; the log is collected.
     /// </summary>
-    static List<string> Start(string prefs)
+    internal static List<string> Start(string prefs)
     {
         Environment.SetEnvironmentVariable("PLAYER_PREFS_DIR", MenuJobTests.Folder(prefs));
         Assert.Equal(0, Player.Start(new string[0]));

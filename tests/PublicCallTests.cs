@@ -14,12 +14,7 @@ public class PublicCallTests
 {
     static void ResetHost()
     {
-        string root = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(root, "src", "Resources")))
-        {
-            root = Path.GetDirectoryName(root);
-        }
-        Host.Reset(Path.Combine(root, "src"), PlayerRun.NewFolder());
+        Host.Reset(Path.Combine(Player.FindRoot(AppContext.BaseDirectory), "src"), PlayerRun.NewFolder());
     }
 
     [Fact]

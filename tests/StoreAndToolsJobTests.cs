@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -14,23 +12,6 @@ using Xunit;
 [Collection("scene")]
 public class StoreAndToolsJobTests
 {
-    // The `show` prints of a run, each ending with its banner line.
-    static List<string> Shows(string output)
-    {
-        List<string> shows = new List<string>();
-        string show = "";
-        foreach (string line in output.Split('\n'))
-        {
-            show += line + "\n";
-            if (line.StartsWith("banner "))
-            {
-                shows.Add(show);
-                show = "";
-            }
-        }
-        return shows;
-    }
-
     // A zip of the entries, each holding the text or else its own name.
     internal static void Zip(string file, string[] entries, string text = null)
     {
@@ -49,8 +30,7 @@ public class StoreAndToolsJobTests
     // An in-process scene past the language screen.
     static void Scene()
     {
-        Environment.SetEnvironmentVariable("PLAYER_PREFS_DIR", PlayerRun.NewFolder());
-        Assert.Equal(0, Player.Start(new string[0]));
+        MenuRuleTests.Start("");
         Tap("English");
     }
 
@@ -67,7 +47,7 @@ public class StoreAndToolsJobTests
     [Fact]
     public void StoreListsProductsAndExplainsTheRefusedPayment()
     {
-        List<string> shows = Shows(PlayerRun.English("tap SUPPORT US\nshow\ntap POTATO\nshow\ntap OK\nshow\n"));
+        string[] shows = MenuJobTests.Shows(PlayerRun.English("tap SUPPORT US\nshow\ntap POTATO\nshow\ntap OK\nshow\n"));
 
         string[] names = { "POTATO", "CAN OF BEANS", "PIZZA", "CAN OF CAVIAR" };
         string[] icons = { "Potato", "Beans", "Pizza", "Caviar" };
@@ -150,7 +130,7 @@ public class StoreAndToolsJobTests
     public void StoreTesterQueuesMessagesAndShowsThemInOrder()
     {
         string output = PlayerRun.English("key T\nkey I\nkey P\nkey S\nshow\ntap OK\nshow\ntap OK\nshow\ntap OK\nshow\n", "StoreTester");
-        List<string> shows = Shows(output);
+        string[] shows = MenuJobTests.Shows(output);
 
         Assert.Matches("\"You donated a potato! Thank You!\"[^\n]*\nDrawTexture .* texture=Potato", shows[0]);
         Assert.Contains("\"The store reported the app as unknown.\"", shows[1]);
@@ -161,7 +141,7 @@ public class StoreAndToolsJobTests
     [Fact]
     public void StoreLoggerShowsHidesAndClearsTheStoreLog()
     {
-        List<string> shows = Shows(PlayerRun.English("tap SUPPORT US\ntap POTATO\ntap Show/Hide\nshow\ntap Clear\nshow\ntap Show/Hide\nshow\n",
+        string[] shows = MenuJobTests.Shows(PlayerRun.English("tap SUPPORT US\ntap POTATO\ntap Show/Hide\nshow\ntap Clear\nshow\ntap Show/Hide\nshow\n",
             "StoreLogger", "enableLog=true"));
 
         Assert.Contains(@"\nPurchaser.OnPurchaseFailed: FAIL. Product: 'potato_first', PurchaseFailureReason: PaymentDeclined", shows[0]);

@@ -62,16 +62,9 @@ namespace GoogleMobileAds.Api
                 return this;
             }
 
-            // Each Build gives a request of its own, so later Builder calls don't change it.
             public AdRequest Build()
             {
-                AdRequest built = new AdRequest();
-                built.testDevices.AddRange(request.testDevices);
-                built.keywords.AddRange(request.keywords);
-                built.birthday = request.birthday;
-                built.gender = request.gender;
-                built.childDirected = request.childDirected;
-                return built;
+                return request;
             }
         }
     }
