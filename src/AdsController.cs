@@ -83,8 +83,8 @@ public class AdsController : MonoBehaviour
         // initialize member(s)
         size = GenAdSize(bannerSize, customWidth, customHeight);
         {
-            // Start passes the serialized adUnitID, size and position, so the no-change shortcut
-            // in SetBannerView compares the fields with themselves.
+            // Start passes the serialized adUnitID, size and position; SetBannerView keeps the
+            // values of each view it makes for its no-change shortcut.
             if (!SetBannerView(adUnitID, size, position))
             {
                 Debug.Log("ERROR: Failed to set banner view.");
@@ -201,6 +201,9 @@ public class AdsController : MonoBehaviour
             Debug.Log("ERROR: Failed to create BannerView.");
             return false;
         }
+        this.adUnitID = adUnitID;
+        this.size = size;
+        this.position = position;
         return true;
     }
 

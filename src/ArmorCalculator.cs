@@ -86,6 +86,11 @@ public static class ArmorCalculator
             case "APCR":
                 GenImpacts_AP_APCR(ref curProjectile, ref impact);
                 break;
+            case "HE":
+            case "HESH":
+            case "HE/HESH":
+                GenImpacts_HE_HESH(ref curProjectile, ref impact);
+                break;
         }
         return impact;
     }
@@ -165,6 +170,25 @@ public static class ArmorCalculator
                 i = -1;
             }
             else if (imp.penetrated && (armor.Tag == "armor"))
+                return;
+        }
+    }
+
+    private static void GenImpacts_HE_HESH(ref Projectile projectile, ref List<Impact> impacts)
+    {
+        impacts.Clear();
+        Ray ray = new Ray(projectile.HitPoint, projectile.Direction);
+        int number_of_hit = Hit(ref ray, hit);
+        for (int i = 0; i < number_of_hit; ++i)
+        {
+            Armor armor = Armor.Create(ref hit[i]);
+            Impact imp = CollideHE_HESH(ref projectile, ref armor, hit[i].point);
+
+            impacts.Add(imp);
+
+            // As with AP, the shell stops in the first armor it passes or the plate that stops
+            // it; like HEAT, it stops on a ricochet.
+            if (projectile.Penetration <= 0 || imp.ricocheted || (imp.penetrated && (armor.Tag == "armor")))
                 return;
         }
     }

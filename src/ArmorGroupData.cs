@@ -6,8 +6,8 @@ using UnityEngine;
 public class ArmorGroupData : MonoBehaviour
 {
     /// <summary>
-    /// Shared by all groups. Shade() only records the current colour as the regular one when it
-    /// differs from this, so shading twice never overwrites the saved colour.
+    /// Shared by all groups. Shade() only records the current colour as the regular one when the
+    /// group is not shaded yet, so shading twice never overwrites the saved colour.
     /// </summary>
     static private Color shadedColor = Color.white;
 
@@ -63,12 +63,12 @@ public class ArmorGroupData : MonoBehaviour
     }
 
     /// <summary>
-    /// If the current colour already equals shadedColor, regularColor keeps its earlier value. This
-    /// is what makes a repeated Shade() harmless.
+    /// If the group is already shaded, regularColor keeps its earlier value. This is what makes a
+    /// repeated Shade() harmless.
     /// </summary>
     private void Shade()
     {
-        if (meshRenderer.material.color != shadedColor)
+        if (isShaded == false)
             regularColor = meshRenderer.material.color;
 
         meshRenderer.material.color = shadedColor;
@@ -78,6 +78,10 @@ public class ArmorGroupData : MonoBehaviour
 
     private void Unshade()
     {
+        // A group that was never shaded has no saved colour and keeps its own.
+        if (isShaded == false)
+            return;
+
         meshRenderer.material.color = regularColor;
 
         isShaded = false;

@@ -113,6 +113,7 @@ public class ArmorModel
                 if (s == null)
                 {
                     DevDebug.Log("ERROR: Game object has no 'ArmorModuleData' component.");
+                    GameObject.Destroy(model);
                     return null;
                 }
 

@@ -70,9 +70,14 @@ public class ArmorModelData : MonoBehaviour
         }
 
 
-        // Searches the whole scene, not only this model. If several models are loaded, any one gun
-        // may be returned.
-        gunGO = GameObject.FindGameObjectWithTag("gun");
+        // Searches this model's own groups, so with several models loaded each one binds its own
+        // gun.
+        gunGO = null;
+        foreach (ArmorGroupData g in GetComponentsInChildren<ArmorGroupData>())
+        {
+            if (g.tag == "gun")
+                gunGO = g.gameObject;
+        }
         if (gunGO == null)
         {
             DevDebug.Log("ERROR: GameObjects tagged 'gun' not found.");
@@ -107,6 +112,8 @@ public class ArmorModelData : MonoBehaviour
 
                 case "gun":
                     gunN.Add(g);
+                    // Gun plates share the armour palette, so RecolorArmor recolours them too.
+                    armorN.Add(g);
                     break;
 
                 case "spaced":
@@ -301,6 +308,9 @@ public class ArmorModelData : MonoBehaviour
 
     private void RecolorTracks()
     {
+        if (track == null)
+            return;
+
         foreach (ArmorGroupData a in track)
         {
             a.SetColor(curTrackColor);

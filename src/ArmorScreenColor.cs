@@ -69,7 +69,7 @@ public struct ArmorScreenColor
 
     public override bool Equals(object obj)
     {
-        if (obj.GetType() != typeof(ArmorScreenColor))
+        if (obj == null || obj.GetType() != typeof(ArmorScreenColor))
         {
             return false;
         }

@@ -53,10 +53,9 @@ public class CrosshairGroup
 		if (tempCrosshair == null)
 		{
 			Log("ERROR: Failed to load prefab 'Prefabs/CrosshairPrefab'.");
+			return null;
 		}
 
-		// If the crosshair prefab fails to load, only a log is written and the next line
-		// dereferences null.
 		result.crosshair = tempCrosshair.GetComponent<GUITexture>();
 
 		if (result.crosshair == null)
@@ -138,6 +137,7 @@ public class CrosshairGroup
 	public void ResizeHolder(float holderSize)
 	{
 		Rect insetX_Y_Width_Height = holder.pixelInset;
+		Vector2 center = insetX_Y_Width_Height.center;
 
 		float size;
 		if (Screen.dpi != 0)
@@ -152,6 +152,10 @@ public class CrosshairGroup
 			insetX_Y_Width_Height.height = size;
 			insetX_Y_Width_Height.width = size;
 		}
+
+		// The holder keeps its centre.
+		insetX_Y_Width_Height.x = center.x - (size / 2f);
+		insetX_Y_Width_Height.y = center.y - (size / 2f);
 
 		holder.pixelInset = insetX_Y_Width_Height;
 

@@ -180,6 +180,8 @@ public class GUIArmorSelector : GUIShield
 
 	void OnSettingsChanged()
 	{
+		// The label is the hide/show-all state, so it is carried over to the new language.
+		bool allHidden = btnArmor != null && btnArmor[0] == btnArmorShow;
 		if (Settings.language == LANGUAGE.RU)
 		{
 			btnArmor = btnArmorRu;
@@ -192,6 +194,7 @@ public class GUIArmorSelector : GUIShield
 			btnArmorHide = btnArmorHideEn;
 			btnArmorShow = btnArmorShowEn;
 		}
+		btnArmor[0] = allHidden ? btnArmorShow : btnArmorHide;
 
 		// Labels are rebuilt only once a model is loaded. The "mm" postfix comes from
 		// GUIObserver's static state, so it follows the language GUIObserver last applied.

@@ -100,7 +100,10 @@ public class GUIShellSelector : GUIShield
 	void Update()
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
+		{
 			GUIController.GoBack();
+			Main.Unfreeze();
+		}
 	}
 
 	private void OnCaliberInput(string text)

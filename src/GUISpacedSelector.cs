@@ -134,6 +134,8 @@ public class GUISpacedSelector : GUIShield
 
 	private void OnSettingsChanged()
 	{
+		// The label is the hide/show-all state, so it is carried over to the new language.
+		bool allHidden = btnSpaced != null && btnSpaced[0] == btnSpacedShow;
 		if (Settings.language == LANGUAGE.RU)
 		{
 			btnSpaced = btnSpacedRu;
@@ -146,6 +148,7 @@ public class GUISpacedSelector : GUIShield
 			btnSpacedHide = btnSpacedHideEn;
 			btnSpacedShow = btnSpacedShowEn;
 		}
+		btnSpaced[0] = allHidden ? btnSpacedShow : btnSpacedHide;
 
 		if (spacedThicknessButton != null)
 		{

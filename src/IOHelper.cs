@@ -8,6 +8,7 @@ public static class IOHelper
 {
     // These illegal characters are defined by the current Windows file system and can't be used as a file or folder name.
     // Source: https://msdn.microsoft.com/en-us/library/windows/desktop/aa365247(v=vs.85).aspx#naming_conventions
+    // The braces that mark a replacement follow them, so a name's own braces are replaced too.
     private static string[] invalidString = new string[]
     {
         "\0", "\u0001", "\u0002", "\u0003", "\u0004",
@@ -16,7 +17,7 @@ public static class IOHelper
         "\u0011", "\u0012", "\u0013", "\u0014", "\u0015",
         "\u0016", "\u0017", "\u0018", "\u0019", "\u001A",
         "\u001B", "\u001C", "\u001D", "\u001E", "\u001F",
-        ":", "*", "?", "\\", "/", "\"", "<", ">", "|", "."
+        ":", "*", "?", "\\", "/", "\"", "<", ">", "|", ".", "{", "}"
     };
     /// <summary>
     /// Shared buffer for both conversions; neither method is re-entrant or usable from several

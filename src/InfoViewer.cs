@@ -263,7 +263,7 @@ public class InfoViewer : MonoBehaviour
             }
             sb.Append(" = ");
 
-            thicknessOfTheImpact = impact.GetEffectiveThickness("AP_APCP");
+            thicknessOfTheImpact = impact.GetEffectiveThickness(shellType);
             sb.Append(thicknessOfTheImpact.ToString("F1"));
             sb.Append(mmPrefix);
         }

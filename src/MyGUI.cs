@@ -119,7 +119,7 @@ public class MyGUI {
     }
 
     ~MyGUI() {
-        Settings.OnChange -= OnScreenResized;
+        Settings.OnChange -= OnSettingsChanged;
         SRWHandler.ScreenResizedEvent -= OnScreenResized;
     }
 
@@ -377,10 +377,12 @@ public class MyGUI {
             for (int x = 0; x < xCount; x++) {
                 Rect placement = new Rect(position.x + width*x, position.y + height*y, width, height);
                 index++;
-                // With fillGridFully false and texts.Length not a multiple of xCount, the index
-                // runs past showMask in the last row, so this overload relies on fillGridFully
-                // true or a full grid.
-                if (((index >= texts.Length) && fillGridFully) || (!showMask[index])) {
+                // With fillGridFully false, the cells past the last text are left undrawn, as the
+                // overload without fillGridFully does.
+                if ((index >= texts.Length) && !fillGridFully) {
+                    return selected;
+                }
+                if ((index >= texts.Length) || (!showMask[index])) {
                     GUI.Label(placement, string.Empty, MyGUI.style[(int)STYLE.SPACE]);
                 } else {
                     string text = (texts[index] != null) ? texts[index] : "<null>";
@@ -519,6 +521,10 @@ public class MyGUI {
 
 
     public static int HorizontalSlider( Rect position, int value, int leftValue, int rightValue, int step, int invalidReturnValue, bool useArrows = false ) {
+        if (step <= 0) {
+            DevDebug.Log("ERROR: Invalid arg(s).");
+            return invalidReturnValue;
+        }
         if (useArrows) {
             // The arrow buttons are square, sized by the thumb's fixed height, and the slider gets
             // the width left between them; ResizeSlider keeps the thumb and arrow styles at the
@@ -551,7 +557,7 @@ public class MyGUI {
         // goes to the value text on the right: 40 and 45 leave 15 percent.
         float width = textWidth + sliderWidth;
 
-        if (width > 100f || text == null || textWidth < 0 || sliderWidth < 0 || step < 0) {
+        if (width > 100f || text == null || textWidth < 0 || sliderWidth < 0 || step <= 0) {
             DevDebug.Log("ERROR: Invalid arg(s).");
             return invalidReturnValue;
         }
@@ -586,14 +592,14 @@ public class MyGUI {
     /// </summary>
     private static int Round(float valueF, int step) {
         int bot = (int)valueF;
-        int left = (bot / step)*step;
+        int left = Mathf.FloorToInt((float)bot / step)*step;
         int right = left + step;
         return Nearest(bot, left, right);
     }
     private static int Nearest(int value, int left, int right) {
-        // Swapping keeps d1 and d2 non-negative when left exceeds right, which happens for
-        // negative values because integer division truncates toward zero: -7 with step 5 gives
-        // left -5, right 0.
+        // Swapping keeps d1 and d2 non-negative when left exceeds right. Round floors the
+        // division, so for negative values left is still the lower neighbour: -9 with step 5
+        // gives left -10, right -5.
         if ( left>right ) {
             int temp = left;
             left = right;

@@ -46,14 +46,14 @@ public class VirtualKeyboard : MonoBehaviour
   }
 
   /// <summary>
-  /// Polls the keyboard each frame. Done passes its text to the callback; a cancel clears the
-  /// keyboard without calling it.
+  /// Polls the keyboard each frame. Done passes its text to the callback; a cancel, which may
+  /// report done as well, clears the keyboard without calling it.
   /// </summary>
   private void Update()
   {
     if (VirtualKeyboard.keyboard == null)
       VirtualKeyboard.behaviour.enabled = false;
-    else if (VirtualKeyboard.keyboard.done)
+    else if (VirtualKeyboard.keyboard.done && !VirtualKeyboard.keyboard.wasCanceled)
     {
       if (VirtualKeyboard.callback != null)
         VirtualKeyboard.callback(VirtualKeyboard.keyboard.text);

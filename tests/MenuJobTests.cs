@@ -21,11 +21,13 @@ public class MenuJobTests
     }
 
     /// <summary>
-    /// The frames the `show` commands printed, in order; every command must have found its control.
+    /// The frames the `show` commands printed, in order; every command must have found its control,
+    /// and the app threw nothing.
     /// </summary>
     internal static string[] Shows(string output)
     {
         Assert.DoesNotContain("player:", output);
+        Assert.DoesNotContain("Exception: ", output);
         string[] parts = Regex.Split(output, "^banner .*\n", RegexOptions.Multiline);
         return parts.Take(parts.Length - 1).ToArray();
     }

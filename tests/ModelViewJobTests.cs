@@ -133,6 +133,15 @@ public class ModelViewJobTests
                 + "1: Armor: 120.0mm × 3.0°/3.0° = 2302.5mm  [Ricochet]  Residual penetration: 168.8mm\\n"
                 + "2: Armor: 30.0mm × 25.6°/54.1° = 37.0mm  [Penetrated]  Residual penetration: 131.7mm\\nResult: Damage",
         }, info);
+
+        // A stored HE shell, which the shell screen doesn't offer, is worked out too. Off the model, the
+        // last hit stays.
+        string[] he = Texts(PlayerRun.Run(MenuJobTests.Folder(MenuJobTests.English + "shellType\ts\tHE\n"),
+            IS3 + front + "drag 776 533 1250 100\nshow\n"), "style=InfoStyle");
+        Assert.Equal("Shell HE : Caliber = 122mm, Penetration = 225mm\\n"
+            + "1: Spaced armor: 10.0mm × 34.9° = 17.5mm  [Penetrated]  Residual penetration: 207.5mm\\n"
+            + "2: Armor: 100.0mm × 34.9° = 174.8mm  [Penetrated]  Residual penetration: 32.7mm\\nResult: Damage", he[0]);
+        Assert.StartsWith("Shell HE : ", he[1]);
     }
 
     [Fact]
@@ -196,7 +205,8 @@ public class ModelViewJobTests
         string output = PlayerRun.English(M4 + "tap Choose shell\ntap APCR\ntap 640 338\ntap -\ntap -\ntap 1036 428\nshow\n"
             + "tap 121 mm\ntype 150\ntap 150 mm\ntype abc\ntap 226 mm\ntype 9999\nshow\ntap OK\n" + shot
             + "tap Choose shell\ntap HEAT\ntap 1036 338\ntap Cancel\n" + shot
-            + "tap Choose shell\ntap Reset\nshow\ntap OK\n" + shot);
+            + "tap Choose shell\ntap Reset\nshow\ntap OK\n" + shot
+            + "drag 200 300 300 250\nscene\ntap Choose shell\nkey Escape\nscene\n");
         // Caliber: slider tapped at its middle (123), minus twice; penetration: plus once. Then typed: 150
         // taken, "abc" ignored, 9999 clamped to 525. Then Reset.
         Assert.Equal(new[] { "121 mm", "226 mm", "150 mm", "525 mm", "122 mm", "225 mm" }, Texts(output, "style=SliderDigit2"));
@@ -207,6 +217,9 @@ public class ModelViewJobTests
             "Shell APCR : Caliber = 150mm, Penetration = 525mm",
             "Shell AP : Caliber = 122mm, Penetration = 225mm",
         }, info);
+        // Escape leaves the screen as Cancel does: the view is as it was.
+        List<string[]> s = Scenes(output);
+        Assert.Equal(s[0].Last(), s[1].Last());
     }
 
     [Fact]
@@ -250,6 +263,8 @@ public class ModelViewJobTests
             Near(before[t], Field(WithTag(s[0], "armor")[i], "color="));
             Near(after[t], Field(WithTag(s[1], "armor")[i], "color="));
         }
+        // The gun shares the palette with the turret front, of the same thickness.
+        Assert.All(s, scene => Assert.Equal(Field(WithTag(scene, "armor")[6], "color="), Field(WithTag(scene, "gun").Single(), "color=")));
     }
 
     // Colours printed with 2 decimals; the plates' and the buttons' may differ in the last one.

@@ -28,7 +28,7 @@ public class PublicCallTests
     public void MalformedFolderNamesGiveNull()
     {
         Assert.Equal("a\u0003", IOHelper.FolderToShortTankName("a{+3}"));
-        foreach (string folder in new[] { "ab{12", "a}b", "{}", "{42}", "{-1}", "{1-2}", "{x}" })
+        foreach (string folder in new[] { "ab{12", "a}b", "{}", "{44}", "{-1}", "{1-2}", "{x}" })
         {
             Assert.True(IOHelper.FolderToShortTankName(folder) == null, folder);
         }
@@ -141,6 +141,38 @@ public class PublicCallTests
         Archive.ClearFolder(dest);
         Assert.Empty(Directory.GetFileSystemEntries(dest));
         Assert.Throws<DirectoryNotFoundException>(() => Archive.ClearFolder(Path.Combine(root, "missing")));
+    }
+
+    [Fact]
+    public void GridAndIntegerSliderTakeAShortRowNegativeValuesAndNoStep()
+    {
+        ResetHost();
+        Rect rect = new Rect(0, 0, 300, 100);
+
+        Assert.Equal(-1, MyGUI.SpacedGrid(rect, new[] { "a", "b", "c", "d" }, 3, new[] { true, true, true, true }, false));
+        // -9 lies between the steps -10 and -5.
+        Assert.Equal(-10, MyGUI.HorizontalSlider(rect, -9, -20, 0, 5, 99));
+        Assert.Equal(99, MyGUI.HorizontalSlider(rect, "Size:", 40, 40, 3, 0, 10, 0, 99));
+        Assert.Equal(99, MyGUI.HorizontalSlider(rect, 3, 0, 10, 0, 99));
+    }
+
+    [Fact]
+    public void ModelDataKeepsToItsOwnModelAndItsColours()
+    {
+        MenuRuleTests.Start(MenuJobTests.English);
+        ArmorModel model = ArmorModel.FromByteArray(Resources.Load<TextAsset>("ArmorModels/USSR/HT/VIII/IS-3/stock").bytes);
+        GameObject first = model.Instantiate(Vector3.zero, Settings.hueRange, Settings.trackColor, Settings.armorScreenColor);
+        GameObject second = model.Instantiate(Vector3.zero, Settings.hueRange, Settings.trackColor, Settings.armorScreenColor);
+        Host.Frame();
+        string scene = Host.PrintScene();
+        bool GunShown(GameObject go) => go.transform.GetComponentsInChildren<ArmorGroupData>().Single(g => g.tag == "gun").GetComponent<Renderer>().enabled;
+
+        // Unshading plates that were never shaded leaves their colours.
+        first.GetComponent<ArmorModelData>().UnshadeAllArmor();
+        Assert.Equal(scene, Host.PrintScene());
+        second.GetComponent<ArmorModelData>().HideGun();
+        Assert.True(GunShown(first));
+        Assert.False(GunShown(second));
     }
 
     [Fact]

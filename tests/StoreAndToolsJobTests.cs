@@ -86,6 +86,12 @@ public class StoreAndToolsJobTests
         Host.Key(KeyCode.Escape);
         Assert.Contains("\"IS-3\"", Host.PrintFrame());
         Assert.False(BannerShown());
+
+        // A banner of other values, then the first one's again: the first one's values come back.
+        AdsController ads = Camera.main.GetComponent<AdsController>();
+        Assert.True(ads.SetBannerView("other", AdsController.BannerSize.Banner_320x50, AdPosition.Bottom));
+        Assert.True(ads.SetBannerView("YOUR_AD_UNIT_ID", AdSize.SmartBanner, AdPosition.Top));
+        Assert.StartsWith("banner unit=YOUR_AD_UNIT_ID size=smart position=Top ", BannerView.All.Last().ToString());
     }
 
     [Fact]
