@@ -85,7 +85,7 @@ public class CrosshairGroup
 			}
 			else
 			{
-				abcholderSize = Mathf.Floor(holderSize * 120f); // 120 ppi is anyways the mos coomon
+				abcholderSize = Mathf.Floor(holderSize * Settings.defaultDPI); // 120 ppi is anyways the mos coomon
 				insetX_Y_Width_Height.height = abcholderSize;
 				insetX_Y_Width_Height.width = abcholderSize;
 			}
@@ -148,7 +148,7 @@ public class CrosshairGroup
 		}
 		else
 		{
-			size = Mathf.Floor(holderSize * 120f);
+			size = Mathf.Floor(holderSize * Settings.defaultDPI);
 			insetX_Y_Width_Height.height = size;
 			insetX_Y_Width_Height.width = size;
 		}

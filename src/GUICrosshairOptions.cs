@@ -102,7 +102,7 @@ public class GUICrosshairOptions : GUIShield {
 	void OnGUI() {
 		int newCrosshairSize = MyGUI.HorizontalSlider(
 			absCrosshairSliderRect, cSliderText, 30, 65,
-			crosshairSize, 16, 64, 4, crosshairSize);
+			crosshairSize, Settings.minCrosshairSize, Settings.maxCrosshairSize, Settings.crosshairSizeStep, crosshairSize);
 		if (newCrosshairSize != crosshairSize) {
 			crosshairSize = newCrosshairSize;
 			cg.ResizeCrosshair(crosshairSize);
@@ -110,7 +110,7 @@ public class GUICrosshairOptions : GUIShield {
 
 		float newHolderSize = MyGUI.HorizontalSlider(
 			absHolderSliderRect, hSliderText, 30, 65,
-			holderSize, 0.25f, 1.0f, 2, null, 0.01f);
+			holderSize, Settings.minHolderSize, Settings.maxHolderSize, 2, null, 0.01f);
 		if (newHolderSize != holderSize) {
 			holderSize = newHolderSize;
 			cg.ResizeHolder(holderSize);
@@ -128,9 +128,9 @@ public class GUICrosshairOptions : GUIShield {
 		if (btn == 0) { //reset
 			// Reset values are written here: size 32, holder 0.5, side 0 (the first, Left entry).
 			// Only the preview changes; Settings fields are untouched until OK.
-			crosshairSize = 32;
-			holderSize = 0.5f;
-			crosshairPos = 0;
+			crosshairSize = Settings.defaultCrosshairSize;
+			holderSize = Settings.defaultHolderSize;
+			crosshairPos = (int)Settings.defaultCrosshairPos;
 			cg.ResizeHolder(holderSize);
 			cg.ResizeCrosshair(crosshairSize);
 			cg.Move(relCgPos);

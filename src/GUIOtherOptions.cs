@@ -62,17 +62,17 @@ public class GUIOtherOptions : GUIShield {
 	/// =-------------------------------------------------------------------------=
 	void OnGUI() {
 		zoomSpeed = MyGUI.HorizontalSlider(absZoomRect, zoomSpeedText,
-			30, 55, zoomSpeed, 0.0f, 6.0f, 1, null, 0.1f);
+			30, 55, zoomSpeed, Settings.minZoomSpeed, Settings.maxZoomSpeed, 1, null, 0.1f);
 		rotSpeed = MyGUI.HorizontalSlider(absRotRect, rotSpeedText,
-			30, 55, rotSpeed, 0.0f, 300.0f, 0, null, 1.0f);
+			30, 55, rotSpeed, Settings.minRotSpeed, Settings.maxRotSpeed, 0, null, 1.0f);
 		neverSleep = MyGUI.RadioButtonLeft(absSleepRect, sleepText, 30, neverSleep);
 
 		int btn = MyGUI.ConfirmDialog();
 		if (btn == 0) { //reset
 			// Reset defaults: zoom 1.0, rotation 50, sleep allowed. Only the local copies change
 			// here.
-			zoomSpeed = 1.0f;
-			rotSpeed = 50.0f;
+			zoomSpeed = Settings.defaultZoomSpeed;
+			rotSpeed = Settings.defaultRotSpeed;
 			neverSleep = false;
 			Settings.ApplyChanges();
 			Settings.Save();

@@ -65,11 +65,11 @@ public class GUIShellSelector : GUIShield
 		useGUILayout = false;
 
 		// The placeholders show the same ranges the inputs are clamped to.
-		caliberTextPlaceholderRu = caliberTextRu + " " + 12.0f + " - " + 234.0f;
-		caliberTextPlaceholderEn = caliberTextEn + " " + 12.0f + " - " + 234.0f;
+		caliberTextPlaceholderRu = caliberTextRu + " " + Settings.minCaliber + " - " + Settings.maxCaliber;
+		caliberTextPlaceholderEn = caliberTextEn + " " + Settings.minCaliber + " - " + Settings.maxCaliber;
 
-		penetrationTextPlaceholderRu = penetrationTextRu + " " + 13.0f + " - " + 525.0f;
-		penetrationTextPlaceholderEn = penetrationTextEn + " " + 13.0f + " - " + 525.0f;
+		penetrationTextPlaceholderRu = penetrationTextRu + " " + Settings.minPenetration + " - " + Settings.maxPenetration;
+		penetrationTextPlaceholderEn = penetrationTextEn + " " + Settings.minPenetration + " - " + Settings.maxPenetration;
 	}
 
 	void Start()
@@ -113,7 +113,7 @@ public class GUIShellSelector : GUIShield
 		if (!float.TryParse(text, out tmp))
 			return;
 
-		caliber = Mathf.Clamp(tmp, 12.0f, 234.0f);
+		caliber = Mathf.Clamp(tmp, Settings.minCaliber, Settings.maxCaliber);
 	}
 
 	private void OnPenetrationInput(string text)
@@ -122,17 +122,17 @@ public class GUIShellSelector : GUIShield
 		if (!float.TryParse(text, out tmp))
 			return;
 
-		penetration = Mathf.Clamp(tmp, 13.0f, 525.0f);
+		penetration = Mathf.Clamp(tmp, Settings.minPenetration, Settings.maxPenetration);
 	}
 
 	private void OnGUI()
 	{
 		shellTypeId = MyGUI.SelectOne(absShellTypeRect, shellTypeId, shellTypeText, shellTypeText.Length);
 		// The slider limits 12–234 match the clamp in OnCaliberInput.
-		caliber = MyGUI.HorizontalSlider2(absCaliberRect, caliberText, 15.0f, 70.0f, caliber, 12.0f, 234.0f, 0,
+		caliber = MyGUI.HorizontalSlider2(absCaliberRect, caliberText, 15.0f, 70.0f, caliber, Settings.minCaliber, Settings.maxCaliber, 0,
 				mmPostfix, OnCaliberInput, caliberTextPlaceholder, 1.0f, true);
 		penetration = MyGUI.HorizontalSlider2(absPenetrationRect, penetrationText, 15.0f, 70.0f, penetration,
-				13.0f, 525.0f, 0, mmPostfix, OnPenetrationInput, penetrationTextPlaceholder, 1.0f, true);
+				Settings.minPenetration, Settings.maxPenetration, 0, mmPostfix, OnPenetrationInput, penetrationTextPlaceholder, 1.0f, true);
 
 		int id = MyGUI.ConfirmDialog();
 
@@ -141,8 +141,8 @@ public class GUIShellSelector : GUIShield
 			// Defaults are restored on screen only. The settings fields themselves are not
 			// assigned here before saving.
 			shellTypeId = GetShellIdByName(Settings.defaultShellType);
-			caliber = 122.0f;
-			penetration = 225.0f;
+			caliber = Settings.defaultCaliber;
+			penetration = Settings.defaultPenetration;
 
 			shellTypeId = 0;
 

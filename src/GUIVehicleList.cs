@@ -173,7 +173,7 @@ public class GUIVehicleList : GUIShield
 			{
 				result[i] = fn.Name;
 			}
-			else if( ( Settings.language == LANGUAGE.RU ) && ( nation == 0 ) )
+			else if( ( Settings.language == LANGUAGE.RU ) && ( nation == (int)NATION.USSR ) )
 			{
 				string translated = Localization.TranslateToRu( temp );
 				result[i] = ( translated == null ) ? temp : translated;

@@ -231,9 +231,9 @@ public class Observer : MonoBehaviour
 		this.cg.SetCrosshairPos(Settings.crosshairPos);
 		// The stored speeds are scaled by the factors declared below, e.g. saved rotation 50 gives
 		// 25 per unit of finger movement.
-		this.rotSpeedX = Settings.rotSpeedX * 0.5f;
-		this.rotSpeedY = Settings.rotSpeedY * 0.5f;
-		this.zoomSpeed = Settings.zoomSpeed * 0.6f;
+		this.rotSpeedX = Settings.rotSpeedX * Observer.rotSpeedFactor;
+		this.rotSpeedY = Settings.rotSpeedY * Observer.rotSpeedFactor;
+		this.zoomSpeed = Settings.zoomSpeed * Observer.zoomSpeedFactor;
 	}
 
 	private void OnScreenResized()

@@ -18,9 +18,7 @@ public static class Settings
 
 	public static void Load()
 	{
-		// -2 and -1 mirror Unity's SleepTimeout.SystemSetting and NeverSleep values that
-		// neverSleep writes to the screen.
-		Settings.sleepTimeout = (PlayerPrefs.HasKey("sleepTimeout") ? PlayerPrefs.GetInt("sleepTimeout") : -2);
+		Settings.sleepTimeout = (PlayerPrefs.HasKey("sleepTimeout") ? PlayerPrefs.GetInt("sleepTimeout") : SleepTimeout.SystemSetting);
 		Screen.sleepTimeout = Settings.sleepTimeout;
 		Settings.language = (LANGUAGE)(PlayerPrefs.HasKey("language") ? PlayerPrefs.GetInt("language") : ((int)Settings.defaultLanguage));
 		Settings.hueRange.min = (PlayerPrefs.HasKey("hueRange.min") ? PlayerPrefs.GetFloat("hueRange.min") : Settings.defaultHueRange.min);
@@ -45,16 +43,16 @@ public static class Settings
 		// Assigned through the properties, so a stored value outside their allowed set or range is
 		// clamped or dropped on load.
 		Settings.angle = (PlayerPrefs.HasKey("angle") ? PlayerPrefs.GetFloat("angle") : 90f);
-		Settings.holderSize = (PlayerPrefs.HasKey("holderSize") ? PlayerPrefs.GetFloat("holderSize") : 0.5f);
-		Settings.crosshairSize = (PlayerPrefs.HasKey("crosshairSize") ? PlayerPrefs.GetInt("crosshairSize") : 32);
-		Settings.crosshairPos = (CROSSHAIR_POS)(PlayerPrefs.HasKey("crosshairPos") ? PlayerPrefs.GetInt("crosshairPos") : 0);
+		Settings.holderSize = (PlayerPrefs.HasKey("holderSize") ? PlayerPrefs.GetFloat("holderSize") : Settings.defaultHolderSize);
+		Settings.crosshairSize = (PlayerPrefs.HasKey("crosshairSize") ? PlayerPrefs.GetInt("crosshairSize") : Settings.defaultCrosshairSize);
+		Settings.crosshairPos = (CROSSHAIR_POS)(PlayerPrefs.HasKey("crosshairPos") ? PlayerPrefs.GetInt("crosshairPos") : ((int)Settings.defaultCrosshairPos));
 		// Both axes load from one key, and Save writes only the X value, so distinct X and Y
 		// speeds do not survive a restart.
-		Settings.rotSpeedX = (Settings.rotSpeedY = (PlayerPrefs.HasKey("rotSpeed") ? PlayerPrefs.GetFloat("rotSpeed") : 50f));
-		Settings.zoomSpeed = (PlayerPrefs.HasKey("zoomSpeed") ? PlayerPrefs.GetFloat("zoomSpeed") : 1f);
+		Settings.rotSpeedX = (Settings.rotSpeedY = (PlayerPrefs.HasKey("rotSpeed") ? PlayerPrefs.GetFloat("rotSpeed") : Settings.defaultRotSpeed));
+		Settings.zoomSpeed = (PlayerPrefs.HasKey("zoomSpeed") ? PlayerPrefs.GetFloat("zoomSpeed") : Settings.defaultZoomSpeed);
 		Settings.shellType = (PlayerPrefs.HasKey("shellType") ? PlayerPrefs.GetString("shellType") : Settings.defaultShellType);
-		Settings.caliber = (PlayerPrefs.HasKey("caliber") ? PlayerPrefs.GetFloat("caliber") : 122f);
-		Settings.penetration = (PlayerPrefs.HasKey("penetration") ? PlayerPrefs.GetFloat("penetration") : 225f);
+		Settings.caliber = (PlayerPrefs.HasKey("caliber") ? PlayerPrefs.GetFloat("caliber") : Settings.defaultCaliber);
+		Settings.penetration = (PlayerPrefs.HasKey("penetration") ? PlayerPrefs.GetFloat("penetration") : Settings.defaultPenetration);
 	}
 
 	public static void Save()
@@ -110,11 +108,11 @@ public static class Settings
 	{
 		get
 		{
-			return Settings.sleepTimeout == -1;
+			return Settings.sleepTimeout == SleepTimeout.NeverSleep;
 		}
 		set
 		{
-			Settings.sleepTimeout = (value ? -1 : -2);
+			Settings.sleepTimeout = (value ? SleepTimeout.NeverSleep : SleepTimeout.SystemSetting);
 			Screen.sleepTimeout = Settings.sleepTimeout;
 		}
 	}
@@ -127,7 +125,7 @@ public static class Settings
 		}
 		set
 		{
-			Settings.holderSize_ = Mathf.Clamp(value, 0.25f, 1f);
+			Settings.holderSize_ = Mathf.Clamp(value, Settings.minHolderSize, Settings.maxHolderSize);
 		}
 	}
 
@@ -140,8 +138,8 @@ public static class Settings
 		set
 		{
 			// Clamped then rounded down to a multiple of 4: 37 becomes 36, 70 becomes 64.
-			value = Mathf.Clamp(value, 16, 64);
-			value -= value % 4;
+			value = Mathf.Clamp(value, Settings.minCrosshairSize, Settings.maxCrosshairSize);
+			value -= value % Settings.crosshairSizeStep;
 			Settings.crosshairSize_ = value;
 		}
 	}
@@ -150,7 +148,7 @@ public static class Settings
 	{
 		// A reported dpi of 0 means unknown; 120 dpi gives size 60, and any dpi above 128 clamps
 		// to 64.
-		float num = (Screen.dpi == 0f) ? 120f : Screen.dpi;
+		float num = (Screen.dpi == 0f) ? Settings.defaultDPI : Screen.dpi;
 		float num2 = num / 2f;
 		Settings.crosshairSize = Mathf.FloorToInt(num2);
 	}
@@ -163,7 +161,7 @@ public static class Settings
 		}
 		set
 		{
-			Settings.rotSpeedX_ = Mathf.Clamp(value, 0f, 300f);
+			Settings.rotSpeedX_ = Mathf.Clamp(value, Settings.minRotSpeed, Settings.maxRotSpeed);
 		}
 	}
 
@@ -175,7 +173,7 @@ public static class Settings
 		}
 		set
 		{
-			Settings.rotSpeedY_ = Mathf.Clamp(value, 0f, 300f);
+			Settings.rotSpeedY_ = Mathf.Clamp(value, Settings.minRotSpeed, Settings.maxRotSpeed);
 		}
 	}
 
@@ -187,7 +185,7 @@ public static class Settings
 		}
 		set
 		{
-			Settings.zoomSpeed_ = Mathf.Clamp(value, 0f, 6f);
+			Settings.zoomSpeed_ = Mathf.Clamp(value, Settings.minZoomSpeed, Settings.maxZoomSpeed);
 		}
 	}
 
@@ -203,11 +201,11 @@ public static class Settings
 
 	public static HueRange hueRange = Settings.defaultHueRange;
 
-	public static readonly ArmorScreenColor defaultArmorScreenColor = new ArmorScreenColor(new Color32(0, 127, byte.MaxValue, byte.MaxValue));
+	public static readonly ArmorScreenColor defaultArmorScreenColor = new ArmorScreenColor(new Color32(0, 127, 255, 255));
 
 	public static ArmorScreenColor armorScreenColor = Settings.defaultArmorScreenColor;
 
-	public static readonly Color32 defaultTrackColor = new Color32(127, 0, byte.MaxValue, byte.MaxValue);
+	public static readonly Color32 defaultTrackColor = new Color32(127, 0, 255, 255);
 
 	public static Color32 trackColor = Settings.defaultTrackColor;
 
@@ -221,11 +219,11 @@ public static class Settings
 
 	public const float defaultCaliber = 122f;
 
-	public static float caliber = 122f;
+	public static float caliber = Settings.defaultCaliber;
 
 	public const float defaultPenetration = 225f;
 
-	public static float penetration = 225f;
+	public static float penetration = Settings.defaultPenetration;
 
 	public const float minCaliber = 12f;
 
@@ -237,7 +235,7 @@ public static class Settings
 
 	private static float angle_ = 90f;
 
-	private static int sleepTimeout = -2;
+	private static int sleepTimeout = SleepTimeout.SystemSetting;
 
 	public const float defaultDPI = 120f;
 
@@ -247,7 +245,7 @@ public static class Settings
 
 	public const float maxHolderSize = 1f;
 
-	private static float holderSize_ = 0.5f;
+	private static float holderSize_ = Settings.defaultHolderSize;
 
 	public const int defaultCrosshairSize = 32;
 
@@ -257,11 +255,11 @@ public static class Settings
 
 	public const int crosshairSizeStep = 4;
 
-	private static int crosshairSize_ = 32;
+	private static int crosshairSize_ = Settings.defaultCrosshairSize;
 
 	public const CROSSHAIR_POS defaultCrosshairPos = CROSSHAIR_POS.LEFT;
 
-	public static CROSSHAIR_POS crosshairPos = CROSSHAIR_POS.LEFT;
+	public static CROSSHAIR_POS crosshairPos = Settings.defaultCrosshairPos;
 
 	public const float minRotSpeed = 0f;
 
@@ -269,9 +267,9 @@ public static class Settings
 
 	public const float defaultRotSpeed = 50f;
 
-	private static float rotSpeedX_ = 50f;
+	private static float rotSpeedX_ = Settings.defaultRotSpeed;
 
-	private static float rotSpeedY_ = 50f;
+	private static float rotSpeedY_ = Settings.defaultRotSpeed;
 
 	public const float minZoomSpeed = 0f;
 
@@ -279,5 +277,5 @@ public static class Settings
 
 	public const float defaultZoomSpeed = 1f;
 
-	private static float zoomSpeed_ = 1f;
+	private static float zoomSpeed_ = Settings.defaultZoomSpeed;
 }

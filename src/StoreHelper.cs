@@ -94,8 +94,8 @@ public static class StoreHelper
     if (productIdx < 0 || productIdx >= StoreHelper.thankTextRu.Length || productIdx >= StoreHelper.thankTextEn.Length)
     {
       if (Settings.language == LANGUAGE.RU)
-        return "Вы пожертвовали что-то непонятное... Но, всё равно, спасибо!";
-      return "You donated something unknown... But thank You anyway!";
+        return StoreHelper.unknownThankTextRu;
+      return StoreHelper.unknownThankTextEn;
     }
     if (Settings.language == LANGUAGE.RU)
       return StoreHelper.thankTextRu[productIdx];

@@ -28,8 +28,8 @@ public class StoreLogger : MonoBehaviour
   {
     // The rectangles are in relative units, matching the offset and element constants: 3.125 +
     // 93.75 + 3.125 = 100 across.
-    StoreLogger.relLogRect = new Rect(3.125f, 53.125f, 93.75f, 28.125f);
-    StoreLogger.relLogBtnRect = new Rect(3.125f, 84.375f, 25f, 12.5f);
+    StoreLogger.relLogRect = new Rect(StoreLogger.offset, 53.125f, 93.75f, 28.125f);
+    StoreLogger.relLogBtnRect = new Rect(StoreLogger.offset, 84.375f, StoreLogger.elementWidth, StoreLogger.elementHeight);
     StoreLogger.logBtnText = new string[2]
     {
       "Show/Hide",

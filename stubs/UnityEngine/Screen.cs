@@ -1,10 +1,16 @@
-// Stand-in for Unity's Screen and ScreenOrientation: the host sets the size; the scripts set orientation
+// Stand-in for Unity's Screen, ScreenOrientation and SleepTimeout: the host sets the size; the scripts set orientation
 // and sleep options, which have no effect here.
 namespace UnityEngine
 {
     public enum ScreenOrientation
     {
         AutoRotation
+    }
+
+    public sealed class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
     }
 
     public static class Screen
@@ -21,8 +27,8 @@ namespace UnityEngine
         public static bool autorotateToLandscapeLeft { get; set; }
         public static bool autorotateToLandscapeRight { get; set; }
 
-        // Seconds before the screen dims; -1 never, -2 (the default) the system setting.
-        public static int sleepTimeout { get; set; } = -2;
+        // Seconds before the screen dims, or one of SleepTimeout's values.
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
         internal static void SetSize(int w, int h)
         {
