@@ -51,7 +51,7 @@ public class ArmorModel
             return null;
         }
 
-        GameObject model = (GameObject)GameObject.Instantiate(prefab, position, Quaternion.identity);
+        GameObject model = GameObject.Instantiate(prefab, position, Quaternion.identity);
         if (model == null)
         {
             DevDebug.Log("ERROR: Failed to instantiate prefab.");

@@ -225,7 +225,7 @@ public class ArmorModule
 	/// </summary>
 	static string ByteToIdentifier(byte b)
 	{
-		int index = (int)b;
+		int index = b;
 
 		if (index >= validIdentifier.Length)
 		{

@@ -100,7 +100,7 @@ public class CrosshairGroup
 		{
 			Rect insetX_Y_Width_Height = new Rect();
 
-			float size = (float)crosshairSize;
+			float size = crosshairSize;
 
 			insetX_Y_Width_Height.height = size;
 			insetX_Y_Width_Height.width = size;

@@ -303,8 +303,8 @@ public class MyGUI {
             yCount++;
         }
         
-        float width = position.width/(float)xCount;
-        float height = position.height/(float)yCount;
+        float width = position.width/xCount;
+        float height = position.height/yCount;
         
         int index = -1;
         int selected = -1;
@@ -333,8 +333,8 @@ public class MyGUI {
             yCount++;
         }
         
-        float width = position.width/(float)xCount;
-        float height = position.height/(float)yCount;
+        float width = position.width/xCount;
+        float height = position.height/yCount;
         
         int index = -1;
         int selected = -1;
@@ -368,8 +368,8 @@ public class MyGUI {
             yCount++;
         }
         
-        float width = position.width / (float)xCount;
-        float height = position.height / (float)yCount;
+        float width = position.width / xCount;
+        float height = position.height / yCount;
         
         int index = -1;
         int selected = -1;
@@ -404,8 +404,8 @@ public class MyGUI {
             yCount++;
         }
         
-        float width = position.width/(float)xCount;
-        float height = position.height/(float)yCount;
+        float width = position.width/xCount;
+        float height = position.height/yCount;
         
         int index = -1;
         int selected = -1;
@@ -439,8 +439,8 @@ public class MyGUI {
             yCount++;
         }
         
-        float width = position.width/(float)xCount;
-        float height = position.height/(float)yCount;
+        float width = position.width/xCount;
+        float height = position.height/yCount;
 
         int index = -1;
         int selected = -1;
@@ -475,8 +475,8 @@ public class MyGUI {
             yCount++;
         }
         
-        float width = position.width/(float)xCount;
-        float height = position.height/(float)yCount;
+        float width = position.width/xCount;
+        float height = position.height/yCount;
 
         int index = -1;
         Color backup = GUI.backgroundColor;
@@ -543,12 +543,12 @@ public class MyGUI {
                 value = Mathf.Clamp(value + step, leftValue, rightValue);
             }
 
-            float valueF = GUI.HorizontalSlider(pos2, (float)value, (float)leftValue, (float)rightValue, MyGUI.style[(int)STYLE.SLIDER], MyGUI.style[(int)STYLE.SLIDER_THUMB]);
+            float valueF = GUI.HorizontalSlider(pos2, value, leftValue, rightValue, MyGUI.style[(int)STYLE.SLIDER], MyGUI.style[(int)STYLE.SLIDER_THUMB]);
             // The slider value is snapped to step after each draw, so dragging moves in step
             // increments; a value that rounds past rightValue is not clamped again.
             return MyGUI.Round(valueF, step);
         } else {
-            float valueF = GUI.HorizontalSlider(position, (float)value, (float)leftValue, (float)rightValue, MyGUI.style[(int)STYLE.SLIDER], MyGUI.style[(int)STYLE.SLIDER_THUMB]);
+            float valueF = GUI.HorizontalSlider(position, value, leftValue, rightValue, MyGUI.style[(int)STYLE.SLIDER], MyGUI.style[(int)STYLE.SLIDER_THUMB]);
             return MyGUI.Round(valueF, step);
         }
     }
@@ -654,7 +654,7 @@ public class MyGUI {
         value = MyGUI.HorizontalSlider(sliderRect, value, leftValue, rightValue, step, useArrows);
         // Rounding before formatting makes the returned value match the text shown, so 0.456 with
         // two digits returns 0.46 rather than the raw slider position.
-        value = ((float)System.Math.Round((double)value, digits));
+        value = (float)System.Math.Round(value, digits);
         string output = value.ToString(MyGUI.GetFormatString(digits));
         if (output == null) {
             DevDebug.Log("ERROR: Failed to convert to string.");
@@ -690,7 +690,7 @@ public class MyGUI {
         
         GUI.Label(labelRect, text, MyGUI.style[(int)STYLE.TEXT_RIGHT]);
         value = MyGUI.HorizontalSlider(sliderRect, value, leftValue, rightValue, step, useArrows);
-        value = ((float)System.Math.Round((double)value, digits));
+        value = (float)System.Math.Round(value, digits);
         string output = value.ToString(MyGUI.GetFormatString(digits));
         if (output == null) {
             DevDebug.Log("ERROR: Failed to convert to string.");

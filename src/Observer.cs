@@ -238,7 +238,7 @@ public class Observer : MonoBehaviour
 
 	private void OnScreenResized()
 	{
-		Rect rect = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
+		Rect rect = new Rect(0f, 0f, Screen.width, Screen.height);
 		// The limit rect is kept in percent of the screen, so it is recomputed on every resize;
 		// its y of 15.625 leaves the bottom band outside the drag area.
 		this.absLimitRect = GUIController.GetAbsoluteRect_(this.relLimitRect, rect);

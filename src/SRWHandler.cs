@@ -13,11 +13,11 @@ public static class SRWHandler
 
   static SRWHandler()
   {
-    SRWHandler.srw = (ScreenResizeWatcher) null;
+    SRWHandler.srw = null;
     // Starting with a no-op handler lets Invoke call the event without a null check, even when
     // nothing is subscribed.
-    SRWHandler.ScreenResizedEvent = (Action) (() => { });
-    SRWHandler.ScreenResizedEvent += (Action) (() => { });
+    SRWHandler.ScreenResizedEvent = () => { };
+    SRWHandler.ScreenResizedEvent += () => { };
   }
 
   /// <summary>
@@ -26,7 +26,7 @@ public static class SRWHandler
   /// </summary>
   public static void Activate()
   {
-    if ((UnityEngine.Object) SRWHandler.srw != (UnityEngine.Object) null)
+    if (SRWHandler.srw != null)
     {
       if (SRWHandler.srw.isActive)
         return;
@@ -35,11 +35,11 @@ public static class SRWHandler
     else
     {
       GameObject gameObject = new GameObject();
-      if ((UnityEngine.Object) gameObject == (UnityEngine.Object) null)
+      if (gameObject == null)
         Main.Terminate("ERROR: 'GameObject' creation failed.");
       gameObject.name = "Screen Resize Watcher";
       SRWHandler.srw = gameObject.AddComponent<ScreenResizeWatcher>();
-      if ((UnityEngine.Object) SRWHandler.srw == (UnityEngine.Object) null)
+      if (SRWHandler.srw == null)
         Main.Terminate("ERROR: Component 'ScreenResizeWatcher' add failed.");
       SRWHandler.srw.Activate();
     }
@@ -47,7 +47,7 @@ public static class SRWHandler
 
   public static void Deactivate()
   {
-    if (!((UnityEngine.Object) SRWHandler.srw != (UnityEngine.Object) null))
+    if (SRWHandler.srw == null)
       return;
     SRWHandler.srw.Deactivate();
   }

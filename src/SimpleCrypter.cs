@@ -278,13 +278,13 @@ public class SimpleCrypter
   public static string Encrypt(string value)
   {
     if (string.IsNullOrEmpty(value))
-      return (string) null;
+      return null;
     byte[] numArray1 = Encrypt(Encoding.UTF8.GetBytes(value));
     if (numArray1 == null)
-      return (string) null;
+      return null;
     string base64String = Convert.ToBase64String(numArray1);
     if (base64String == null)
-      return (string) null;
+      return null;
     // Only '/' is swapped, so the output can still contain '+' and '=' padding. Decrypt must undo
     // exactly this swap.
     return base64String.Replace('/', '-');
@@ -297,16 +297,16 @@ public class SimpleCrypter
   public static string Decrypt(string value)
   {
     if (string.IsNullOrEmpty(value))
-      return (string) null;
+      return null;
     // A '-' is read back as '/'. This matches Encrypt only because standard Base64 never emits '-'
     // itself.
     string s1 = value.Replace('-', '/');
     if (s1 == null)
-      return (string) null;
+      return null;
     byte[] numArray1 = Convert.FromBase64String(s1);
     byte[] numArray2 = Decrypt(numArray1);
     if (numArray2 == null)
-      return (string) null;
+      return null;
     return Encoding.UTF8.GetString(numArray2);
   }
 
@@ -317,12 +317,12 @@ public class SimpleCrypter
   public static byte[] Encrypt(byte[] source)
   {
     if (source == null)
-      return (byte[]) null;
+      return null;
     byte[] numArray = new byte[source.Length];
     if (numArray == null)
-      return (byte[]) null;
+      return null;
     for (int index = 0; index < source.Length; ++index)
-      numArray[index] = SimpleCrypter.cryptSet[(int) source[index]];
+      numArray[index] = SimpleCrypter.cryptSet[source[index]];
     return numArray;
   }
 
@@ -333,10 +333,10 @@ public class SimpleCrypter
   public static byte[] Decrypt(byte[] source)
   {
     if (source == null)
-      return (byte[]) null;
+      return null;
     byte[] numArray = new byte[source.Length];
     if (numArray == null)
-      return (byte[]) null;
+      return null;
     for (int index = 0; index < source.Length; ++index)
       numArray[index] = (byte) Array.IndexOf<byte>(SimpleCrypter.cryptSet, source[index]);
     return numArray;

@@ -34,7 +34,7 @@ public static class Store
     Store.purchaser = new Purchaser();
     if (Store.purchaser != null)
       return;
-    DevDebug.Log((object) "ERROR: Failed to create 'Purchaser' instance.");
+    DevDebug.Log("ERROR: Failed to create 'Purchaser' instance.");
   }
 
   /// <summary>
@@ -45,7 +45,7 @@ public static class Store
   {
     if (!Store.IsReady)
     {
-      DevDebug.Log((object) "ERROR: Store is not ready.");
+      DevDebug.Log("ERROR: Store is not ready.");
       return false;
     }
     // The non-consumable must exist even when the consumable is what ends up bought. A name with
@@ -53,7 +53,7 @@ public static class Store
     string productId = Store.GetProductID(productName, ProductType.NonConsumable);
     if (productId == null)
     {
-      DevDebug.Log((object) ("ERROR: Product named '" + productName + "' not found."));
+      DevDebug.Log("ERROR: Product named '" + productName + "' not found.");
       return false;
     }
     if (Store.purchaser.IsProductBought(productId))
@@ -61,7 +61,7 @@ public static class Store
       productId = Store.GetProductID(productName, ProductType.Consumable);
       if (productId == null)
       {
-        DevDebug.Log((object) ("ERROR: Product named '" + productName + "' not found."));
+        DevDebug.Log("ERROR: Product named '" + productName + "' not found.");
         return false;
       }
     }
@@ -72,13 +72,13 @@ public static class Store
   {
     if (Store.purchaser != null)
       return Store.purchaser.GetProductID(name, type);
-    return (string) null;
+    return null;
   }
 
   public static string GetProductPriceByID(string productID)
   {
     if (Store.purchaser != null)
       return Store.purchaser.GetProductPriceByID(productID);
-    return (string) null;
+    return null;
   }
 }

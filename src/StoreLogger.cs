@@ -47,7 +47,7 @@ public class StoreLogger : MonoBehaviour
     // Computes the absolute rectangles immediately, because the resize event only fires on later
     // size changes.
     this.OnScreenResized();
-    SRWHandler.ScreenResizedEvent += new System.Action(this.OnScreenResized);
+    SRWHandler.ScreenResizedEvent += this.OnScreenResized;
   }
 
   private void OnEnable()
@@ -59,7 +59,7 @@ public class StoreLogger : MonoBehaviour
   {
     // Unsubscribing with a new delegate on the same instance method still removes the handler.
     // Without this, the event would keep a destroyed object alive.
-    SRWHandler.ScreenResizedEvent -= new System.Action(this.OnScreenResized);
+    SRWHandler.ScreenResizedEvent -= this.OnScreenResized;
   }
 
   public static void Log(string log)

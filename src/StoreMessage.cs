@@ -25,7 +25,7 @@ public class StoreMessage
   public StoreMessage(PurchaseFailureReason purchaseFailureReason)
   {
     this.type = STORE_MSG_TYPE.PURCHASE_FAILURE;
-    this.productID = (string) null;
+    this.productID = null;
     this.purchaseFailureReason = purchaseFailureReason;
     this.initFailureReason = InitializationFailureReason.PurchasingUnavailable;
   }
@@ -33,7 +33,7 @@ public class StoreMessage
   public StoreMessage(InitializationFailureReason initFailureReason)
   {
     this.type = STORE_MSG_TYPE.INIT_FAILURE;
-    this.productID = (string) null;
+    this.productID = null;
     this.purchaseFailureReason = PurchaseFailureReason.PurchasingUnavailable;
     this.initFailureReason = initFailureReason;
   }

@@ -11,19 +11,19 @@ public class StoreTester : MonoBehaviour
     {
       StoreMessage storeMessage = new StoreMessage(this.prodictID);
       GUIStoreMessenger.AddMessage(storeMessage);
-      UnityEngine.Debug.Log((object) "Message added.");
+      UnityEngine.Debug.Log("Message added.");
     }
     if (Input.GetKeyDown(KeyCode.I))
     {
       StoreMessage storeMessage = new StoreMessage(InitializationFailureReason.AppNotKnown);
       GUIStoreMessenger.AddMessage(storeMessage);
-      UnityEngine.Debug.Log((object) "Message added.");
+      UnityEngine.Debug.Log("Message added.");
     }
     if (Input.GetKeyDown(KeyCode.P))
     {
       StoreMessage storeMessage = new StoreMessage(PurchaseFailureReason.Unknown);
       GUIStoreMessenger.AddMessage(storeMessage);
-      UnityEngine.Debug.Log((object) "Message added.");
+      UnityEngine.Debug.Log("Message added.");
     }
     if (!Input.GetKeyDown(KeyCode.S))
       return;

@@ -67,7 +67,7 @@ public class TwoDArray : MonoBehaviour
   {
     if (!Input.GetKeyDown(KeyCode.G))
       return;
-    UnityEngine.Debug.Log((object) TwoDArray.GetRelation2(this.fraction1, this.fraction2));
+    UnityEngine.Debug.Log(TwoDArray.GetRelation2(this.fraction1, this.fraction2));
   }
 
   /// <summary>

@@ -14,20 +14,20 @@ public class VirtualKeyboard : MonoBehaviour
   {
     if (!TouchScreenKeyboard.isSupported)
     {
-      DevDebug.Log((object) "Touch Screen Keyboard is not supported.");
+      DevDebug.Log("Touch Screen Keyboard is not supported.");
     }
     else
     {
       if (VirtualKeyboard.keyboard != null)
       {
-        DevDebug.Log((object) "Virtual Keyboard is already opened.");
+        DevDebug.Log("Virtual Keyboard is already opened.");
       }
       else
       {
         VirtualKeyboard.keyboard = TouchScreenKeyboard.Open(string.Empty, TouchScreenKeyboardType.NumbersAndPunctuation, true, false, false, false, textHolder != null ? textHolder : string.Empty);
         if (VirtualKeyboard.keyboard == null)
         {
-          DevDebug.Log((object) "ERROR: Failed to open Virtual Keyboard.");
+          DevDebug.Log("ERROR: Failed to open Virtual Keyboard.");
         }
         else
         {
@@ -58,14 +58,14 @@ public class VirtualKeyboard : MonoBehaviour
       if (VirtualKeyboard.callback != null)
         VirtualKeyboard.callback(VirtualKeyboard.keyboard.text);
       // Clearing the field lets Open accept a new keyboard after this one finishes.
-      VirtualKeyboard.keyboard = (TouchScreenKeyboard) null;
+      VirtualKeyboard.keyboard = null;
       VirtualKeyboard.behaviour.enabled = false;
     }
     else
     {
       if (!VirtualKeyboard.keyboard.wasCanceled)
         return;
-      VirtualKeyboard.keyboard = (TouchScreenKeyboard) null;
+      VirtualKeyboard.keyboard = null;
       VirtualKeyboard.behaviour.enabled = false;
     }
   }
