@@ -48,8 +48,7 @@ public static class ArmorCalculator
     /// </summary>
     public static List<Impact> GetImpacts()
     {
-        Vector3 pos = Input.mousePosition;
-        return GetImpacts(pos);
+        return GetImpacts(Input.mousePosition);
     }
 
     /// <summary>
@@ -57,8 +56,7 @@ public static class ArmorCalculator
     /// </summary>
     public static List<Impact> GetImpacts(Vector2 pos)
     {
-        Vector3 _pos = new Vector3(pos.x, pos.y, 0.0f);
-        return GetImpacts(_pos);
+        return GetImpacts(new Vector3(pos.x, pos.y, 0.0f));
     }
 
     /// <summary>

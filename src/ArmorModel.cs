@@ -183,8 +183,7 @@ public class ArmorModel
         if (descData == null || container == null)
             return null;
 
-        byte[] e = System.BitConverter.GetBytes(descData.Length);
-        container.Push(e);
+        container.Push(System.BitConverter.GetBytes(descData.Length));
         container.Push(descData);
 
         byte[] moduleLen = System.BitConverter.GetBytes(module.Length);

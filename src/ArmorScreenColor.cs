@@ -61,10 +61,7 @@ public struct ArmorScreenColor
         HSBColor hsbResult = hsbColor;
         hsbResult.s = Mathf.Lerp(0.50f, 1.00f, t);
 
-        Color resultColor = hsbResult.ToColor();
-        Color32 result = resultColor;
-
-        return result;
+        return hsbResult.ToColor();
     }
 
     public override bool Equals(object obj)

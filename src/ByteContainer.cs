@@ -66,8 +66,7 @@ public class ByteContainer
 
     public void Push(int i)
     {
-        byte[] ar = i.ToByteArray();
-        Push(ar);
+        Push(i.ToByteArray());
     }
 
     /// <summary>

@@ -120,7 +120,6 @@ public class GUISpacedColorSelector : GUIShield {
 			}
 		}
 
-		ArmorScreenColor asColor = new ArmorScreenColor(hue);
-		Global.GenScreenPalette(sampleThickness, asColor, ref sampleColor);
+		Global.GenScreenPalette(sampleThickness, new ArmorScreenColor(hue), ref sampleColor);
 	}
 }

@@ -58,8 +58,7 @@ public struct HueRange {
 	public static Color32 ToColor32(float value) {
 		value = Mathf.Clamp01(value);
 		HSBColor hsbColor = new HSBColor(value, 1.0f, 1.0f);
-		Color32 rgbColor = hsbColor.ToColor();
-		return rgbColor;
+		return hsbColor.ToColor();
 	}
 	/// =-------------------------------------------------------------------------=
 	/// return Color with specified Hue and maximum Saturation and Brightness
@@ -91,8 +90,7 @@ public struct HueRange {
 		// 65535 << 16. Equal ranges therefore give equal hashes.
 		ushort hi = Convert.ToUInt16(min_ * System.UInt16.MaxValue);
 		ushort lo = Convert.ToUInt16(max_ * System.UInt16.MaxValue);
-		int hash = (hi << 16) + lo;
-		return hash;
+		return (hi << 16) + lo;
 	}
 	/// =-------------------------------------------------------------------------=
 	public static bool operator ==(HueRange left, HueRange right) {

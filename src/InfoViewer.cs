@@ -192,9 +192,7 @@ public class InfoViewer : MonoBehaviour
             }
 
             // The summed thickness is accumulated but not shown in the label.
-            float thicknessOfTheImpact = AppendInfo(i + 1, Settings.shellType, impact[i]);
-
-            thickness += thicknessOfTheImpact;
+            thickness += AppendInfo(i + 1, Settings.shellType, impact[i]);
             sb.Append("\n"); // перенос строки
         }
 

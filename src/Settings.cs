@@ -149,8 +149,7 @@ public static class Settings
 		// A reported dpi of 0 means unknown; 120 dpi gives size 60, and any dpi above 128 clamps
 		// to 64.
 		float num = (Screen.dpi == 0f) ? Settings.defaultDPI : Screen.dpi;
-		float num2 = num / 2f;
-		Settings.crosshairSize = Mathf.FloorToInt(num2);
+		Settings.crosshairSize = Mathf.FloorToInt(num / 2f);
 	}
 
 	public static float rotSpeedX

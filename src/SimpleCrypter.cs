@@ -303,8 +303,7 @@ public class SimpleCrypter
     string s1 = value.Replace('-', '/');
     if (s1 == null)
       return null;
-    byte[] numArray1 = Convert.FromBase64String(s1);
-    byte[] numArray2 = Decrypt(numArray1);
+    byte[] numArray2 = Decrypt(Convert.FromBase64String(s1));
     if (numArray2 == null)
       return null;
     return Encoding.UTF8.GetString(numArray2);

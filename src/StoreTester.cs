@@ -9,20 +9,17 @@ public class StoreTester : MonoBehaviour
   {
     if (Input.GetKeyDown(KeyCode.T))
     {
-      StoreMessage storeMessage = new StoreMessage(this.prodictID);
-      GUIStoreMessenger.AddMessage(storeMessage);
+      GUIStoreMessenger.AddMessage(new StoreMessage(this.prodictID));
       UnityEngine.Debug.Log("Message added.");
     }
     if (Input.GetKeyDown(KeyCode.I))
     {
-      StoreMessage storeMessage = new StoreMessage(InitializationFailureReason.AppNotKnown);
-      GUIStoreMessenger.AddMessage(storeMessage);
+      GUIStoreMessenger.AddMessage(new StoreMessage(InitializationFailureReason.AppNotKnown));
       UnityEngine.Debug.Log("Message added.");
     }
     if (Input.GetKeyDown(KeyCode.P))
     {
-      StoreMessage storeMessage = new StoreMessage(PurchaseFailureReason.Unknown);
-      GUIStoreMessenger.AddMessage(storeMessage);
+      GUIStoreMessenger.AddMessage(new StoreMessage(PurchaseFailureReason.Unknown));
       UnityEngine.Debug.Log("Message added.");
     }
     if (!Input.GetKeyDown(KeyCode.S))
