@@ -274,7 +274,7 @@ public class AdsController : MonoBehaviour
         if (useBirthday)
         {
             System.DateTime birthDay = new System.DateTime();
-            bool flag = true;
+            bool isBirthdayValid = true;
             try
             {
                 birthDay = new System.DateTime(year, mounth, day);
@@ -283,9 +283,9 @@ public class AdsController : MonoBehaviour
             {
                 Debug.Log(e.Message);
                 Debug.Log("WARNING: Invalid date. 'birthday' not set in AdRequest.");
-                flag = false;
+                isBirthdayValid = false;
             }
-            if (flag)
+            if (isBirthdayValid)
                 builder.SetBirthday(birthDay);
         }
 

@@ -28,19 +28,19 @@ public static class ArmorCalculator
     {
         // Counts consecutive hits; the loop stops at the first miss or when the 16-slot buffer is
         // full.
-        int j = 0;
+        int count = 0;
         for (int i = 0; i < hits.Length; ++i)
         {
             if (Physics.Raycast(ray, out hits[i]))
             {
-                ++j;
+                ++count;
                 // Moving the origin slightly past the hit point keeps the next raycast from
                 // hitting the same surface again.
                 ray.origin = hits[i].point + ray.direction * 0.00005f;
             }
             else break;
         }
-        return j;
+        return count;
     }
 
     /// <summary>

@@ -274,18 +274,18 @@ public class ArmorGroup
         const int size_3 = sizeof(int);
         // Splits the 13-byte header into id, thickness, vertex count and index count in that
         // order.
-        byte[][] array_0 = ArrayHelper.Split(0x00, b, size_0, size_1, size_2, size_3);
-        if (array_0 == null)
+        byte[][] header = ArrayHelper.Split(0x00, b, size_0, size_1, size_2, size_3);
+        if (header == null)
             return null;
         // check identifier
-        obj.identifier_ = ByteToIdentifier(array_0[0][0]);
+        obj.identifier_ = ByteToIdentifier(header[0][0]);
         if (obj.identifier_ == null)
             return null;
         // assign thickness
-        obj.thickness_ = System.BitConverter.ToSingle(array_0[1], 0x00);
+        obj.thickness_ = System.BitConverter.ToSingle(header[1], 0x00);
         // get sizes block
-        int vertSize = System.BitConverter.ToInt32(array_0[2], 0x00);
-        int triangleSize = System.BitConverter.ToInt32(array_0[3], 0x00);
+        int vertSize = System.BitConverter.ToInt32(header[2], 0x00);
+        int triangleSize = System.BitConverter.ToInt32(header[3], 0x00);
         // split array
         const int size_4 = sizeof(float) * 3;
         const int size_5 = sizeof(int);
@@ -297,11 +297,11 @@ public class ArmorGroup
         long requiredSize = (long)size_4 * vertSize + (long)size_5 * triangleSize;
         if (requiredSize > (long)b.Length - offset)
             return null;
-        byte[][] array_1 = ArrayHelper.Split(offset, b, size_4 * vertSize, size_5 * triangleSize);
-        if (array_1 == null)
+        byte[][] body = ArrayHelper.Split(offset, b, size_4 * vertSize, size_5 * triangleSize);
+        if (body == null)
             return null;
-        obj.vertex = array_1[0].ToVector3Array();
-        obj.triangle = array_1[1].ToIntArray();
+        obj.vertex = body[0].ToVector3Array();
+        obj.triangle = body[1].ToIntArray();
         // check vert & tri array
         if (obj.vertex == null || obj.triangle == null)
             return null;

@@ -109,20 +109,20 @@ public class ArmorModel
             {
                 gun = m.transform;
 
-                ArmorModuleData s = m.GetComponent<ArmorModuleData>();
-                if (s == null)
+                ArmorModuleData moduleData = m.GetComponent<ArmorModuleData>();
+                if (moduleData == null)
                 {
                     DevDebug.Log("ERROR: Game object has no 'ArmorModuleData' component.");
                     GameObject.Destroy(model);
                     return null;
                 }
 
-                s.rotLimit = module[i].turretRot;
+                moduleData.rotLimit = module[i].turretRot;
 
                 if (module[i].version >= 1)
                 {
-                    s.minElevation = module[i].minPitches;
-                    s.maxElevation = module[i].maxPitches;
+                    moduleData.minElevation = module[i].minPitches;
+                    moduleData.maxElevation = module[i].maxPitches;
                 }
             }
             else if (m.tag == ArmorModule.id_Turret)

@@ -169,25 +169,25 @@ public class ArmorModelData : MonoBehaviour
     /// </summary>
     private List<GameObject> GetTracks()
     {
-        List<GameObject> l = new List<GameObject>(2);
-        if (l == null)
+        List<GameObject> tracks = new List<GameObject>(2);
+        if (tracks == null)
             return null;
 
         Transform wholeTransform = transform;
         int childCount = transform.childCount;
         for (int i = 0; i < childCount; i++)
         {
-            Transform j = wholeTransform.GetChild(i);
-            if (j.tag == "Hull" || j.tag == "Chassis")
+            Transform child = wholeTransform.GetChild(i);
+            if (child.tag == "Hull" || child.tag == "Chassis")
             {
-                int childCount2 = j.childCount;
-                for (int k = 0; k < childCount2; k++)
+                int grandChildCount = child.childCount;
+                for (int k = 0; k < grandChildCount; k++)
                 {
-                    Transform l2 = j.GetChild(k);
-                    if (l2.tag == "track")
+                    Transform grandChild = child.GetChild(k);
+                    if (grandChild.tag == "track")
                         try 
                         { 
-                            l.Add(l2.gameObject); 
+                            tracks.Add(grandChild.gameObject); 
                         }
                         catch (Exception e)
                         { 
@@ -197,7 +197,7 @@ public class ArmorModelData : MonoBehaviour
             }
         }
 
-        return l;
+        return tracks;
     }
 
     /// <summary>

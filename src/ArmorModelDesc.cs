@@ -47,12 +47,12 @@ public class ArmorModelDesc
         if (container == null)
             return null;
 
-        byte[] name = Encoding.UTF8.GetBytes(this.name);
-        if (name == null)
+        byte[] nameBytes = Encoding.UTF8.GetBytes(this.name);
+        if (nameBytes == null)
             return null;
 
-        container.Push(name.Length.ToByteArray());
-        container.Push(name);
+        container.Push(nameBytes.Length.ToByteArray());
+        container.Push(nameBytes);
         container.Push(nationID);
         container.Push(typeID);
         container.Push(level);

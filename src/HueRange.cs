@@ -81,8 +81,8 @@ public struct HueRange {
 		if (obj == null || obj.GetType() != typeof(HueRange)) {
 			return false;
 		}
-		HueRange range = (HueRange)obj;
-		return min_ == range.min_ && max_ == range.max_;
+		HueRange other = (HueRange)obj;
+		return min_ == other.min_ && max_ == other.max_;
 	}
 	/// =-------------------------------------------------------------------------=
 	public override int GetHashCode() {

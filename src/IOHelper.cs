@@ -75,8 +75,8 @@ public static class IOHelper
         int mult = 1;
         for (int i = end; i >= start; --i)
         {
-            int temp = 0;
-            if (!TryParseInt32(str[i], out temp))
+            int digit = 0;
+            if (!TryParseInt32(str[i], out digit))
             {
                 if (i == start)
                 {
@@ -89,7 +89,7 @@ public static class IOHelper
                     return false;
                 }
             }
-            result += temp * mult;
+            result += digit * mult;
             mult *= 10;
         }
         return true;

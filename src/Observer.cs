@@ -53,21 +53,21 @@ public class Observer : MonoBehaviour
 		int touchCount = Input.touchCount;
 		if (touchCount == 2)
 		{
-			Touch touch = Input.GetTouch(0);
-			Touch touch2 = Input.GetTouch(1);
-			Vector2 position = touch.position;
-			Vector2 position2 = touch2.position;
-			float num = Vector2.Distance(position, position2);
+			Touch touch0 = Input.GetTouch(0);
+			Touch touch1 = Input.GetTouch(1);
+			Vector2 position0 = touch0.position;
+			Vector2 position1 = touch1.position;
+			float distance = Vector2.Distance(position0, position1);
 			// Distance between the fingers one frame earlier, rebuilt by subtracting each touch's
 			// delta; spreading the fingers gives a positive difference and so zooms in.
-			float num2 = Vector2.Distance(position - touch.deltaPosition, position2 - touch2.deltaPosition);
-			float num3 = num - num2;
-			float num4 = Vector3.Distance(Vector3.zero, base.transform.position);
-			float num5 = -num3 * this.zoomSpeed * Time.deltaTime;
+			float prevDistance = Vector2.Distance(position0 - touch0.deltaPosition, position1 - touch1.deltaPosition);
+			float pinch = distance - prevDistance;
+			float camDistance = Vector3.Distance(Vector3.zero, base.transform.position);
+			float zoom = -pinch * this.zoomSpeed * Time.deltaTime;
 			// The camera is placed on the line back along its own forward axis, assuming it always
 			// looks at the origin. minDis is never assigned here, so the lower bound is 0.
-			float num6 = Mathf.Clamp(num4 + num5, this.minDis, this.maxDis);
-			base.transform.position = -base.transform.forward * num6;
+			float newDistance = Mathf.Clamp(camDistance + zoom, this.minDis, this.maxDis);
+			base.transform.position = -base.transform.forward * newDistance;
 			this.iv.UpdateInfo();
 			return;
 		}
@@ -75,30 +75,30 @@ public class Observer : MonoBehaviour
 		{
 			return;
 		}
-		Touch touch3 = Input.GetTouch(0);
+		Touch touch = Input.GetTouch(0);
 		if (this.dragEnabled)
 		{
-			if (touch3.phase == TouchPhase.Moved || touch3.phase == TouchPhase.Stationary)
+			if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary)
 			{
 				// The reticle moves by the finger's offset from the previous sample rather than
 				// jumping to the finger, so grabbing it off-centre does not snap it.
-				Vector2 a = touch3.position - this.lastPos;
+				Vector2 delta = touch.position - this.lastPos;
 				Rect pixelInset = this.cg.holder.pixelInset;
-				pixelInset.x += a.x;
-				pixelInset.y += a.y;
+				pixelInset.x += delta.x;
+				pixelInset.y += delta.y;
 				this.cg.holder.pixelInset = this.Clamp(pixelInset);
-				this.lastPos = touch3.position;
+				this.lastPos = touch.position;
 				this.cg.ResetCrosshair();
 				return;
 			}
-			if (touch3.phase == TouchPhase.Began)
+			if (touch.phase == TouchPhase.Began)
 			{
 				this.cg.HideHolder();
 				return;
 			}
 			// Lifting the finger ends both drag and turret mode, so the next touch must hit the
 			// holder or turret again.
-			if (touch3.phase == TouchPhase.Ended)
+			if (touch.phase == TouchPhase.Ended)
 			{
 				this.dragEnabled = false;
 				this.turRotEnabled = false;
@@ -106,7 +106,7 @@ public class Observer : MonoBehaviour
 				return;
 			}
 		}
-		else if (touch3.phase == TouchPhase.Moved)
+		else if (touch.phase == TouchPhase.Moved)
 		{
 			if (this.turRotEnabled)
 			{
@@ -114,33 +114,33 @@ public class Observer : MonoBehaviour
 				{
 					// Negated so the turret follows the finger in the opposite sense to the camera
 					// orbit for the same swipe.
-					this.RotateTurret(-this.rotSpeedX * Time.deltaTime * touch3.deltaPosition.x);
+					this.RotateTurret(-this.rotSpeedX * Time.deltaTime * touch.deltaPosition.x);
 					return;
 				}
 			}
 			else
 			{
-				float y = this.rotSpeedX * Time.deltaTime * touch3.deltaPosition.x;
-				float num7 = this.rotSpeedY * Time.deltaTime * touch3.deltaPosition.y;
-				base.transform.RotateAround(Vector3.zero, Vector3.up, y);
+				float yaw = this.rotSpeedX * Time.deltaTime * touch.deltaPosition.x;
+				float pitch = this.rotSpeedY * Time.deltaTime * touch.deltaPosition.y;
+				base.transform.RotateAround(Vector3.zero, Vector3.up, yaw);
 				// Pitch is taken about the camera's current right axis after the yaw, so order
 				// matters; swapping them tilts about a stale axis.
-				base.transform.RotateAround(Vector3.zero, -base.transform.right, num7);
+				base.transform.RotateAround(Vector3.zero, -base.transform.right, pitch);
 				this.iv.UpdateInfo();
 				return;
 			}
 		}
-		else if (touch3.phase == TouchPhase.Began)
+		else if (touch.phase == TouchPhase.Began)
 		{
 			// A touch can set both flags; drag is checked first in the next frames, so the reticle
 			// wins over turret rotation.
-			if (this.IsInHolder(touch3.position))
+			if (this.IsInHolder(touch.position))
 			{
-				this.lastPos = touch3.position;
+				this.lastPos = touch.position;
 				this.dragEnabled = true;
 				this.cg.HideHolder();
 			}
-			if (this.IsUnderTurretOrGun(touch3.position))
+			if (this.IsUnderTurretOrGun(touch.position))
 			{
 				this.turRotEnabled = true;
 			}
@@ -159,18 +159,18 @@ public class Observer : MonoBehaviour
 	{
 		if (this.rotLimit != FloatRange.infinity)
 		{
-			float num = this.turret.rotation.eulerAngles.y;
-			if (num > 180f)
+			float yaw = this.turret.rotation.eulerAngles.y;
+			if (yaw > 180f)
 			{
-				num -= 360f;
+				yaw -= 360f;
 			}
-			if (angle + num <= this.rotLimit.left)
+			if (angle + yaw <= this.rotLimit.left)
 			{
-				angle = this.rotLimit.left - num;
+				angle = this.rotLimit.left - yaw;
 			}
-			else if (angle + num >= this.rotLimit.right)
+			else if (angle + yaw >= this.rotLimit.right)
 			{
-				angle = this.rotLimit.right - num;
+				angle = this.rotLimit.right - yaw;
 			}
 		}
 		this.turret.RotateAround(this.turret.position, Vector3.up, angle);

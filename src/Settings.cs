@@ -25,18 +25,18 @@ public static class Settings
 		Settings.hueRange.max = (PlayerPrefs.HasKey("hueRange.max") ? PlayerPrefs.GetFloat("hueRange.max") : Settings.defaultHueRange.max);
 		// The flag is reset before each colour read because it reports whether that one key was
 		// found.
-		bool flag = false;
-		Color32 color = ExtPlayerPrefs.GetColor32("armorScreenColor", ref flag);
-		Settings.armorScreenColor = (flag ? new ArmorScreenColor(color) : Settings.defaultArmorScreenColor);
-		flag = false;
-		Settings.trackColor = ExtPlayerPrefs.GetColor32("trackColor", ref flag);
-		if (!flag)
+		bool found = false;
+		Color32 color = ExtPlayerPrefs.GetColor32("armorScreenColor", ref found);
+		Settings.armorScreenColor = (found ? new ArmorScreenColor(color) : Settings.defaultArmorScreenColor);
+		found = false;
+		Settings.trackColor = ExtPlayerPrefs.GetColor32("trackColor", ref found);
+		if (!found)
 		{
 			Settings.trackColor = Settings.defaultTrackColor;
 		}
-		flag = false;
-		Settings.infoTextColor = ExtPlayerPrefs.GetColor("infoTextColor", ref flag);
-		if (!flag)
+		found = false;
+		Settings.infoTextColor = ExtPlayerPrefs.GetColor("infoTextColor", ref found);
+		if (!found)
 		{
 			Settings.infoTextColor = Settings.defaultInfoTextColor;
 		}
@@ -148,8 +148,8 @@ public static class Settings
 	{
 		// A reported dpi of 0 means unknown; 120 dpi gives size 60, and any dpi above 128 clamps
 		// to 64.
-		float num = (Screen.dpi == 0f) ? Settings.defaultDPI : Screen.dpi;
-		Settings.crosshairSize = Mathf.FloorToInt(num / 2f);
+		float dpi = (Screen.dpi == 0f) ? Settings.defaultDPI : Screen.dpi;
+		Settings.crosshairSize = Mathf.FloorToInt(dpi / 2f);
 	}
 
 	public static float rotSpeedX

@@ -279,10 +279,10 @@ public class SimpleCrypter
   {
     if (string.IsNullOrEmpty(value))
       return null;
-    byte[] numArray1 = Encrypt(Encoding.UTF8.GetBytes(value));
-    if (numArray1 == null)
+    byte[] encrypted = Encrypt(Encoding.UTF8.GetBytes(value));
+    if (encrypted == null)
       return null;
-    string base64String = Convert.ToBase64String(numArray1);
+    string base64String = Convert.ToBase64String(encrypted);
     if (base64String == null)
       return null;
     // Only '/' is swapped, so the output can still contain '+' and '=' padding. Decrypt must undo
@@ -300,13 +300,13 @@ public class SimpleCrypter
       return null;
     // A '-' is read back as '/'. This matches Encrypt only because standard Base64 never emits '-'
     // itself.
-    string s1 = value.Replace('-', '/');
-    if (s1 == null)
+    string base64String = value.Replace('-', '/');
+    if (base64String == null)
       return null;
-    byte[] numArray2 = Decrypt(Convert.FromBase64String(s1));
-    if (numArray2 == null)
+    byte[] decrypted = Decrypt(Convert.FromBase64String(base64String));
+    if (decrypted == null)
       return null;
-    return Encoding.UTF8.GetString(numArray2);
+    return Encoding.UTF8.GetString(decrypted);
   }
 
   /// <summary>
@@ -317,12 +317,12 @@ public class SimpleCrypter
   {
     if (source == null)
       return null;
-    byte[] numArray = new byte[source.Length];
-    if (numArray == null)
+    byte[] result = new byte[source.Length];
+    if (result == null)
       return null;
     for (int index = 0; index < source.Length; ++index)
-      numArray[index] = SimpleCrypter.cryptSet[source[index]];
-    return numArray;
+      result[index] = SimpleCrypter.cryptSet[source[index]];
+    return result;
   }
 
   /// <summary>
@@ -333,11 +333,11 @@ public class SimpleCrypter
   {
     if (source == null)
       return null;
-    byte[] numArray = new byte[source.Length];
-    if (numArray == null)
+    byte[] result = new byte[source.Length];
+    if (result == null)
       return null;
     for (int index = 0; index < source.Length; ++index)
-      numArray[index] = (byte) Array.IndexOf<byte>(SimpleCrypter.cryptSet, source[index]);
-    return numArray;
+      result[index] = (byte) Array.IndexOf<byte>(SimpleCrypter.cryptSet, source[index]);
+    return result;
   }
 }

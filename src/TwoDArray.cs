@@ -50,13 +50,13 @@ public class TwoDArray : MonoBehaviour
 
   public static int GetRelation2(TwoDArray.FRACTION prima, TwoDArray.FRACTION secondo)
   {
-    int num1 = (int) prima;
-    int num2 = (int) secondo;
+    int firstIndex = (int) prima;
+    int secondIndex = (int) secondo;
     // The order is swapped so that the row index is always the larger one, which keeps the lookup
     // inside the triangle.
-    if (num1 <= num2)
-      return TwoDArray.relation2[num2][num1];
-    return TwoDArray.relation2[num1][num2];
+    if (firstIndex <= secondIndex)
+      return TwoDArray.relation2[secondIndex][firstIndex];
+    return TwoDArray.relation2[firstIndex][secondIndex];
   }
 
   private void Start()
