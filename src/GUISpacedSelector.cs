@@ -35,7 +35,7 @@ public class GUISpacedSelector : GUIShield
 	private static int xCount;
 	private static int yCount;
 	private static Rect absRect;
-	private static Rect absBtnArmorRect;
+	private static Rect absBtnSpacedRect;
 
 	void Awake()
 	{
@@ -91,20 +91,20 @@ public class GUISpacedSelector : GUIShield
 		if (id != -1)
 		{
 			// Thicknesses are re-read so the toggled value comes from the live model.
-			float[] armorArray = Main.GetScreenThickessArray();
+			float[] spacedArray = Main.GetScreenThickessArray();
 
-			if (armorArray != null)
+			if (spacedArray != null)
 			{
 				if (curSpacedButtonColor[id] == spacedButtonColor[id])
 					curSpacedButtonColor[id] = unshadeColor;
 				else
 					curSpacedButtonColor[id] = spacedButtonColor[id];
 
-				Main.SwitchScreen(armorArray[id]);
+				Main.SwitchScreen(spacedArray[id]);
 			}
 		}
 
-		id = MyGUI.SelectionGrid(absBtnArmorRect, -1, btnSpaced, 2);
+		id = MyGUI.SelectionGrid(absBtnSpacedRect, -1, btnSpaced, 2);
 		if (id == 0)
 		{
 			if (btnSpaced[0] == btnSpacedHide)
@@ -125,11 +125,11 @@ public class GUISpacedSelector : GUIShield
 		Rect rect = new Rect(relativeRect.x + btnRelWidth * 3.0f, relativeRect.y - yCount * relativeRect.height, btnRelWidth * xCount, yCount * relativeRect.height);
 		absRect = MyGUI.GetAbsoluteRect(rect);
 
-		absBtnArmorRect = GUIObserver.GetSpacedButtonRect();
+		absBtnSpacedRect = GUIObserver.GetSpacedButtonRect();
 		// Two button widths, for "hide/show all" and "OK".
-		absBtnArmorRect.width = MyGUI.GetAbsoluteSize(btnRelWidth, Screen.width) * 2.0f;
+		absBtnSpacedRect.width = MyGUI.GetAbsoluteSize(btnRelWidth, Screen.width) * 2.0f;
 
-		absRect.x = absBtnArmorRect.x;
+		absRect.x = absBtnSpacedRect.x;
 	}
 
 	private void OnSettingsChanged()

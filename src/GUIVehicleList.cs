@@ -89,30 +89,30 @@ public class GUIVehicleList : GUIShield
 				}
 				else
 				{
-					bool containsNormal = false; bool containsDestroyed = false; bool containsShattered = false;
+					bool containsPremium = false; bool containsStock = false; bool containsTop = false;
 					foreach( FileDesc fd in list )
 					{
 						if( fd.Name == Global.kind[0] )
 						{
-							containsNormal = true;
+							containsPremium = true;
 						}
 						else if( fd.Name == Global.kind[1] )
 						{
-							containsDestroyed = true;
+							containsStock = true;
 						}
 						else if( fd.Name == Global.kind[2] )
 						{
-							containsShattered = true;
+							containsTop = true;
 						}
 					}
 
-					// A choice of kind is offered only when both destroyed and shattered models
+					// A choice of kind is offered only when both stock and top models
 					// exist; otherwise whichever model is present is loaded directly.
-					if( containsDestroyed && containsShattered )
+					if( containsStock && containsTop )
 					{
 						GUIController.ShowKindList();
 					}
-					else if( containsNormal || containsDestroyed || containsShattered )
+					else if( containsPremium || containsStock || containsTop )
 					{
 						bool succeeded = Main.InstantiateAnyArmorModel( nation, type, level, fileModel );
 						if( succeeded )

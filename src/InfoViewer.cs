@@ -20,7 +20,7 @@ public class InfoViewer : MonoBehaviour
     private const string textGunEn = "Gun: ";
     private const string textSurveyingDeviceEn = "Surveying device: ";
     private const string textTotalEn = "Result: ";
-    private const string mmPrefixEn = "mm";
+    private const string mmPostfixEn = "mm";
     private const string textRicochetEn = "  [Ricochet] ";
     private const string textDamageEn = "Damage";
     private const string textNoDamageEn = "No damage";
@@ -37,7 +37,7 @@ public class InfoViewer : MonoBehaviour
     private const string textGunRu = "Орудие: ";
     private const string textSurveyingDeviceRu = "Прибор наблюдения: ";
     private const string textTotalRu = "Итог: ";
-    private const string mmPrefixRu = "мм";
+    private const string mmPostfixRu = "мм";
     private const string textRicochetRu = "  [Рикошет] ";
     private const string textDamageRu = "Урон";
     private const string textNoDamageRu = "Без урона";
@@ -55,7 +55,7 @@ public class InfoViewer : MonoBehaviour
     private string textGun;
     private string textSurveyingDevice;
     private string textTotal;
-    private string mmPrefix;
+    private string mmPostfix;
     private string textRicochet;
 
     private string textDamage;
@@ -215,11 +215,11 @@ public class InfoViewer : MonoBehaviour
         sb.Append(GetLocalizedShellType(Settings.shellType));
         sb.Append(textCaliber);
         sb.Append(Settings.caliber);
-        sb.Append(mmPrefix);
+        sb.Append(mmPostfix);
 
         sb.Append(textPenetration);
         sb.Append(Settings.penetration);
-        sb.Append(mmPrefix);
+        sb.Append(mmPostfix);
 
         sb.Append("\n");
     }
@@ -238,7 +238,7 @@ public class InfoViewer : MonoBehaviour
         sb.Append(TextByTag(impact.tag));
 
         sb.Append(impact.thickness.ToString("F1"));
-        sb.Append(mmPrefix);
+        sb.Append(mmPostfix);
 
         if (impact.tag == "armor" || impact.tag == "spaced" || impact.tag == "gun")
         {
@@ -263,7 +263,7 @@ public class InfoViewer : MonoBehaviour
 
             thicknessOfTheImpact = impact.GetEffectiveThickness(shellType);
             sb.Append(thicknessOfTheImpact.ToString("F1"));
-            sb.Append(mmPrefix);
+            sb.Append(mmPostfix);
         }
         else // "track" & "surveyingDevice"
         {
@@ -277,14 +277,14 @@ public class InfoViewer : MonoBehaviour
             sb.Append(textRicochet);
             sb.Append(textResidualPenetration);
             sb.Append(impact.penetration.ToString("F1"));
-            sb.Append(mmPrefix);
+            sb.Append(mmPostfix);
         }
         else if (impact.penetrated)
         {
             sb.Append(textPenetrated);
             sb.Append(textResidualPenetration);
             sb.Append(impact.penetration.ToString("F1"));
-            sb.Append(mmPrefix);
+            sb.Append(mmPostfix);
         }
         else
         {
@@ -327,16 +327,16 @@ public class InfoViewer : MonoBehaviour
     private void OnScreenResized()
     {
         // These are relative coordinates passed to GUIController.GetAbsoluteRect_, not pixels.
-        float infoAbsoluteLeftPos = 3.125f;
-        float absInfoLabelWidth = 100;
-        float absInfoLabelHeight = 100;
+        float relInfoLabelOffset = 3.125f;
+        float relInfoLabelRight = 100;
+        float relInfoLabelBottom = 100;
 
         Rect screen = new Rect(0, 0, Screen.width, Screen.height);
         Rect relativeRect = Rect.MinMaxRect(
-            infoAbsoluteLeftPos,
-            infoAbsoluteLeftPos,
-            absInfoLabelWidth,
-            absInfoLabelHeight);
+            relInfoLabelOffset,
+            relInfoLabelOffset,
+            relInfoLabelRight,
+            relInfoLabelBottom);
 
         absInfoLabelRect = GUIController.GetAbsoluteRect_(relativeRect, screen);
     }
@@ -368,7 +368,7 @@ public class InfoViewer : MonoBehaviour
             textGun = textGunEn;
             textSurveyingDevice = textSurveyingDeviceEn;
             textTotal = textTotalEn;
-            mmPrefix = mmPrefixEn;
+            mmPostfix = mmPostfixEn;
             textRicochet = textRicochetEn;
             textDamage = textDamageEn;
             textNoDamage = textNoDamageEn;
@@ -387,7 +387,7 @@ public class InfoViewer : MonoBehaviour
             textGun = textGunRu;
             textSurveyingDevice = textSurveyingDeviceRu;
             textTotal = textTotalRu;
-            mmPrefix = mmPrefixRu;
+            mmPostfix = mmPostfixRu;
             textRicochet = textRicochetRu;
             textDamage = textDamageRu;
             textNoDamage = textNoDamageRu;
