@@ -30,11 +30,11 @@ public class ArmorGroup
         // The setter clamps to non-negative, but Create and the readers assign the field directly.
         set { thickness_ = Mathf.Clamp(value, 0.0f, float.MaxValue); }
     }
-    public int triangesIndicesCount
+    public int triangleIndicesCount
     {
         get { return triangle == null ? 0 : triangle.Length; }
     }
-    public int triangesCount
+    public int trianglesCount
     {
         get { return triangle == null ? 0 : triangle.Length / 3; }
     }

@@ -570,7 +570,7 @@ public class ArmorModule
 
 		// main array, located after the armor group sizes
 		{
-			ByteArrayReader barAgs = new ByteArrayReader(reader.Bytes, reader.Carrige + 4 * armorGroupCount);
+			ByteArrayReader barAgs = new ByteArrayReader(reader.Bytes, reader.Carriage + 4 * armorGroupCount);
 			result.armorGroup = new ArmorGroup[armorGroupCount];
 
 			for (int i = 0; i < armorGroupCount; ++i)
@@ -581,7 +581,7 @@ public class ArmorModule
 			}
 
 			// Leaves the caller's reader just after the last group.
-			reader.Carrige = barAgs.Carrige;
+			reader.Carriage = barAgs.Carriage;
 		}
 
 		return result;
@@ -671,10 +671,10 @@ public class ArmorModule
 		int versionSize = 4;
 		int turretRotSize = 8;
 		int identifierSize = 1;
-		int argorGroupCountSize = 4;
+		int armorGroupCountSize = 4;
 		int positionSize = 3 * 4;
 
-		byte[][] headerArray = ArrayHelper.Split(0, b, versionSize, turretRotSize, identifierSize, argorGroupCountSize, positionSize);
+		byte[][] headerArray = ArrayHelper.Split(0, b, versionSize, turretRotSize, identifierSize, armorGroupCountSize, positionSize);
 
 		if (headerArray == null)
 		{
@@ -705,10 +705,10 @@ public class ArmorModule
 			return null;
 		}
 
-		int[] argorGroupSizes = sizeAndMainSplit[0].ToIntArray();
+		int[] armorGroupSizes = sizeAndMainSplit[0].ToIntArray();
 		result.armorGroup = new ArmorGroup[armorGroupCount];
 
-		if (argorGroupSizes == null || result.armorGroup == null)
+		if (armorGroupSizes == null || result.armorGroup == null)
 		{
 			return null;
 		}
@@ -716,7 +716,7 @@ public class ArmorModule
 		int idxTracker = 0;
 		for (int i = 0; i < armorGroupCount; ++i)
 		{
-			int currSize = argorGroupSizes[i];
+			int currSize = armorGroupSizes[i];
 			byte[] groupArray = new byte[currSize];
 
 			if (groupArray == null)
@@ -748,7 +748,7 @@ public class ArmorModule
 
 		for (int i = 0; i < armorGroup.Length; ++i)
 		{
-			result += armorGroup[i].triangesCount;
+			result += armorGroup[i].trianglesCount;
 		}
 
 		return result;

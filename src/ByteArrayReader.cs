@@ -11,60 +11,60 @@ using UnityEngine;
 public struct ByteArrayReader
 {
     byte[] bytes;
-    int carrige;
+    int carriage;
 
-    public ByteArrayReader(byte[] bytes, int carrige = 0)
+    public ByteArrayReader(byte[] bytes, int carriage = 0)
     {
         this.bytes = bytes;
-        this.carrige = carrige;
+        this.carriage = carriage;
     }
 
-    public int Carrige { get { return carrige; } set { carrige = value; } }
+    public int Carriage { get { return carriage; } set { carriage = value; } }
     public byte[] Bytes { get { return bytes; } }
     public bool IsValid { get { return bytes != null; } }
 
     public int PeekInt()
     {
         // Reads the int without moving the cursor.
-        return BitConverter.ToInt32(bytes, carrige);
+        return BitConverter.ToInt32(bytes, carriage);
     }
 
     public byte ReadByte()
     {
-        byte result = bytes[carrige];
-        ++carrige;
+        byte result = bytes[carriage];
+        ++carriage;
 
         return result;
     }
 
     public int ReadInt()
     {
-        int result = BitConverter.ToInt32(bytes, carrige);
-        carrige += 4;
+        int result = BitConverter.ToInt32(bytes, carriage);
+        carriage += 4;
 
         return result;
     }
 
     public float ReadFloat()
     {
-        float result = BitConverter.ToSingle(bytes, carrige);
-        carrige += 4;
+        float result = BitConverter.ToSingle(bytes, carriage);
+        carriage += 4;
 
         return result;
     }
 
     public FloatRange ReadFloatRange()
     {
-        FloatRange result = FloatRange.FromByteArray(bytes, carrige);
-        carrige += 8;
+        FloatRange result = FloatRange.FromByteArray(bytes, carriage);
+        carriage += 8;
 
         return result;
     }
 
 	public string ReadString(int count)
 	{
-		string result = Encoding.UTF8.GetString(bytes, carrige, count);
-		carrige += count;
+		string result = Encoding.UTF8.GetString(bytes, carriage, count);
+		carriage += count;
 
 		return result;
 	}
@@ -103,9 +103,9 @@ public struct ByteArrayReader
     {
         byte[] result = new byte[size];
 
-        Array.Copy(bytes, carrige, result, 0, size);
+        Array.Copy(bytes, carriage, result, 0, size);
 
-        carrige += size;
+        carriage += size;
 
         return result;
     }

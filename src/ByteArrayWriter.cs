@@ -9,19 +9,19 @@ using UnityEngine;
 public struct ByteArrayWriter
 {
 	private byte[] bytes;
-	private int carrige;
+	private int carriage;
 
 	public ByteArrayWriter(byte[] bytes)
 	{
 		this.bytes = bytes;
-		this.carrige = 0;
+		this.carriage = 0;
 	}
 
 	public bool IsValid { get { return bytes != null; } }
 
 	public void WriteByte(byte value)
 	{
-		bytes[carrige++] = value;
+		bytes[carriage++] = value;
 	}
 
 	public void WriteInt(int value)

@@ -74,20 +74,20 @@ public class CrosshairGroup
 			// unit for holder's pixel inset
 			Rect insetX_Y_Width_Height = new Rect();
 
-			float abcholderSize;
+			float absHolderSize;
 
 			// Screen.dpi is 0 when the platform cannot report it, so 120 is used in its place.
 			if (Screen.dpi != 0)
 			{
-				abcholderSize = Mathf.Floor(holderSize * Screen.dpi);
-				insetX_Y_Width_Height.height = abcholderSize;
-				insetX_Y_Width_Height.width = abcholderSize;
+				absHolderSize = Mathf.Floor(holderSize * Screen.dpi);
+				insetX_Y_Width_Height.height = absHolderSize;
+				insetX_Y_Width_Height.width = absHolderSize;
 			}
 			else
 			{
-				abcholderSize = Mathf.Floor(holderSize * Settings.defaultDPI); // 120 ppi is anyways the mos coomon
-				insetX_Y_Width_Height.height = abcholderSize;
-				insetX_Y_Width_Height.width = abcholderSize;
+				absHolderSize = Mathf.Floor(holderSize * Settings.defaultDPI); // 120 ppi is anyways the mos coomon
+				insetX_Y_Width_Height.height = absHolderSize;
+				insetX_Y_Width_Height.width = absHolderSize;
 			}
 
 			insetX_Y_Width_Height.x = relFinalX - (insetX_Y_Width_Height.width / 2f);

@@ -65,7 +65,7 @@ public class GUIArmorSelector : GUIShield
 		// visit is kept.
 		if (curModelGO != Main.curModelGO)
 		{
-			thickness = Main.GetArmorThickessArray();
+			thickness = Main.GetArmorThicknessArray();
 			if (thickness == null)
 				Main.Terminate("'thickness' is null.");
 
@@ -122,7 +122,7 @@ public class GUIArmorSelector : GUIShield
 
 		if(id != -1)
 		{
-			float[] armorArray = Main.GetArmorThickessArray();
+			float[] armorArray = Main.GetArmorThicknessArray();
 
 			if (armorArray != null)
 			{

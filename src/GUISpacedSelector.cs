@@ -91,7 +91,7 @@ public class GUISpacedSelector : GUIShield
 		if (id != -1)
 		{
 			// Thicknesses are re-read so the toggled value comes from the live model.
-			float[] spacedArray = Main.GetScreenThickessArray();
+			float[] spacedArray = Main.GetScreenThicknessArray();
 
 			if (spacedArray != null)
 			{
@@ -185,7 +185,7 @@ public class GUISpacedSelector : GUIShield
 	/// </summary>
 	private static void UpdateData()
 	{
-		thickness = Main.GetScreenThickessArray();
+		thickness = Main.GetScreenThicknessArray();
 		if (thickness == null)
 			Main.Terminate("'thickness' is null.");
 

@@ -210,7 +210,7 @@ public class Main : MonoBehaviour
 
     // это вспомагательный метод для того чтобы подготовить данные о броне для кнопки обозрения брони
     // ArmorExhibitSwitching
-    public static float[] GetArmorThickessArray()
+    public static float[] GetArmorThicknessArray()
     {
         //кеширование для производительности
         if (prevArmorModelArmor == curArmorModel)
@@ -255,9 +255,9 @@ public class Main : MonoBehaviour
     }
 
     /// <summary>
-    /// Same caching as GetArmorThickessArray, but for "spaced" parts, with its own cache key.
+    /// Same caching as GetArmorThicknessArray, but for "spaced" parts, with its own cache key.
     /// </summary>
-    public static float[] GetScreenThickessArray()
+    public static float[] GetScreenThicknessArray()
     {
         //кеширование для производительности
         if (prevArmorModelScreen == curArmorModel)

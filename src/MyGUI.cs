@@ -190,9 +190,9 @@ public class MyGUI {
         MyGUI.style[(int)STYLE.IMG_BTN].fontSize = size;
     }
     
-    public static float GetAbsoluteSize (float relativeSize, float perentSize) {
+    public static float GetAbsoluteSize (float relativeSize, float parentSize) {
          // relativeSize is a percentage: 12.5 of 800 gives 100.
-         return perentSize/100f * relativeSize;
+         return parentSize/100f * relativeSize;
     }
 
     public static Rect GetAbsoluteRect ( Rect relativeRect, Rect parentRect ) {
