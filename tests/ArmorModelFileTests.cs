@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 21: armor model files through the app's own ToByteArray and FromByteArray.
+/// Armor model files through the app's own ToByteArray and FromByteArray.
 /// </summary>
 public class ArmorModelFileTests
 {

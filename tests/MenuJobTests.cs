@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Jobs 1, 2, 3, 14, 15, 18 and 19: the menus, run through the player as their user runs them.
+/// The menus, run through the player as their user runs them.
 /// </summary>
 public class MenuJobTests
 {

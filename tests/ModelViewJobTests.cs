@@ -5,7 +5,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Jobs 4-13 (issue 7): the model view, its bar and selectors, the shell screen and the options that
+/// The model view, its bar and selectors, the shell screen and the options that
 /// change what the view shows, each run through the player as its user runs it.
 /// </summary>
 public class ModelViewJobTests

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 26: the app's public calls, and the rules of TwoDArray and CollideHE_HESH. In the scene collection, as the
+/// The app's public calls, and the rules of TwoDArray and CollideHE_HESH. In the scene collection, as the
 /// in-process scenes of other tests call IOHelper, Localization and Resources too.
 /// </summary>
 [Collection("scene")]

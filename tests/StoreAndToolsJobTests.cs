@@ -7,7 +7,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// Jobs 16, 17, 20 and 22-25: the store, the banner, the notification and the tester components.
+/// The store, the banner, the notification and the tester components.
 /// </summary>
 [Collection("scene")]
 public class StoreAndToolsJobTests
